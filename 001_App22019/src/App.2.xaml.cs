@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace App2_2019
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using Xamarin.Forms.Xaml;
+
+namespace App2_2019.Views.Components
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+
+    [XamlFilePath("Views/Components/DeliveryMethodPropertyComponent.xaml")]
+    public partial class DeliveryMethodPropertyComponent : Xamarin.Forms.ContentView
+    {
+        public DeliveryMethodPropertyComponent()
+        {
+            // Loads the XAML layout; its bindings resolve against the inherited BindingContext.
+            InitializeComponent();
+        }
+    }
+}
