@@ -2,7 +2,6 @@ using App2_2019.Models;
 using App2_2019.Resources;
 using App2_2019.Services;
 using App2_2019.ViewModels.Interfaces;
-using App2_2019.ViewModels.Managers;
 using App2_2019.Views;
 using Newtonsoft.Json;
 using System;
@@ -134,7 +133,7 @@ namespace App2_2019
             LoadAccessToken();
             AppCart.Initialize();
             SetHomePage();
-            Checkout = new App.AppCheckout();
+            Checkout = new AppCheckout();
 			AppAlarm.Initialize();
             if (!string.IsNullOrWhiteSpace(StartPageUrl))
             {

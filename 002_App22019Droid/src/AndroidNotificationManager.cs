@@ -9,6 +9,8 @@ using App2_2019.ViewModels.Interfaces;
 using App2_2019.Models;
 using Java.Util;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App2_2019.Droid.AndroidNotificationManager))]
+
 namespace App2_2019.Droid
 {
     public class AndroidNotificationManager:INotificationManager

@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using App2_2019.Droid;
 
+[assembly: ExportRenderer(typeof(App2_2019.Helpers.CustomEntry), typeof(CustomEntryRenderer))]
+
 namespace App2_2019.Droid
 {
     public class CustomEntryRenderer : EntryRenderer

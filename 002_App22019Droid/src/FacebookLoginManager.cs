@@ -10,6 +10,8 @@ using Xamarin.Facebook;
 using Xamarin.Facebook.Login;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(App2_2019.Droid.FacebookLoginManager))]
+
 namespace App2_2019.Droid
 {
     public class FacebookLoginManager : IFacebookLoginManager

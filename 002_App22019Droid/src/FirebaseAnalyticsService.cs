@@ -7,6 +7,8 @@ using Plugin.CurrentActivity;
 using App2_2019.Models;
 using Android.OS;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App2_2019.Droid.FirebaseAnalyticsService))]
+
 namespace App2_2019.Droid
 {
     public class FirebaseAnalyticsService : IFirebaseAnalyticsService

@@ -3,6 +3,8 @@ using Microsoft.Azure.NotificationHubs;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App2_2019.Droid.PushNotificationRegister))]
+
 namespace App2_2019.Droid
 {
     public class PushNotificationRegister : IPushNotificationRegister

@@ -4,6 +4,8 @@ using Android.Graphics;
 using Android.Widget;
 using ToastAlert = Android.Widget.Toast;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App2_2019.Droid.TalreNor))]
+
 namespace App2_2019.Droid
 {
     public class TalreNor : IToast

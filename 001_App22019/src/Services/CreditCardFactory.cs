@@ -1,5 +1,4 @@
 using App2_2019.Models;
-using App2_2019.Models.CreditCards;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

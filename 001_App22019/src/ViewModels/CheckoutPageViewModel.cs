@@ -3,12 +3,10 @@ using App2_2019.Services;
 using App2_2019.ViewModels.Components;
 using App2_2019.ViewModels.Components.Checkout;
 using App2_2019.ViewModels.Components.Commands;
-using App2_2019.ViewModels.Components.Helpers;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static App2_2019.ViewModels.Components.Helpers.CheckoutInfo;
 
 namespace App2_2019.ViewModels
 {

@@ -1,7 +1,6 @@
 using App2_2019.Models;
 using App2_2019.Services;
 using App2_2019.ViewModels.Components.Commands;
-using App2_2019.ViewModels.Components.Helpers;
 using System.Collections.ObjectModel;
 using System.Linq;
 
@@ -32,15 +31,15 @@ namespace App2_2019.ViewModels
 
 				switch (App.Checkout.PaymentMethodType)
 				{
-					case CheckoutInfo.PaymentMethodType.Cash:
+					case PaymentMethodType.Cash:
 						method = "Efectivo";
 						break;
 
-					case CheckoutInfo.PaymentMethodType.CreditCard:
+					case PaymentMethodType.CreditCard:
 						method = "Tarjeta";
 						break;
 
-					case CheckoutInfo.PaymentMethodType.Insurance:
+					case PaymentMethodType.Insurance:
 						method = "Seguro Medico";
 						break;
 
@@ -58,7 +57,7 @@ namespace App2_2019.ViewModels
 				var paymentType = App.Checkout.PaymentMethodType;
 
 				// Insurance with home delivery also shows the cash amount line.
-				if (paymentType == CheckoutInfo.PaymentMethodType.Cash || (paymentType == CheckoutInfo.PaymentMethodType.Insurance && App.Checkout.DeliveryMethodType == CheckoutInfo.DeliveryMethodType.Delivery))
+				if (paymentType == PaymentMethodType.Cash || (paymentType == PaymentMethodType.Insurance && App.Checkout.DeliveryMethodType == DeliveryMethodType.Delivery))
 				{
 					return true;
 				}
@@ -81,7 +80,7 @@ namespace App2_2019.ViewModels
 		{
 			get
 			{
-				return App.Checkout.PaymentMethodType == CheckoutInfo.PaymentMethodType.Insurance;
+				return App.Checkout.PaymentMethodType == PaymentMethodType.Insurance;
 			}
 		}
 		public decimal CoverageDiference
@@ -194,7 +193,7 @@ namespace App2_2019.ViewModels
 				var cartItemViewModel = new CartItemViewModel(item);
 
 				// For insurance orders the summary shows MSRP instead of the sale price.
-				if (App.Checkout.PaymentMethodType == CheckoutInfo.PaymentMethodType.Insurance)
+				if (App.Checkout.PaymentMethodType == PaymentMethodType.Insurance)
 				{
 					cartItemViewModel.SalePrice = cartItemViewModel.MsrpPrice;
 				}

@@ -1,8 +1,6 @@
 using App2_2019.Models;
-using App2_2019.Repositories;
 using App2_2019.Resources;
 using App2_2019.Services;
-using App2_2019.ViewModels.Commands;
 using App2_2019.ViewModels.Components.Commands;
 using App2_2019.ViewModels.Components.Commands.CreditCard;
 using App2_2019.ViewModels.Interfaces;

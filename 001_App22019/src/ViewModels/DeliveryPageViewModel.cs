@@ -1,4 +1,3 @@
-using App2_2019.Enums;
 using App2_2019.Models;
 using App2_2019.Resources;
 using App2_2019.Services;

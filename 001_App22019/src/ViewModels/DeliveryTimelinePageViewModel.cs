@@ -80,7 +80,7 @@ namespace App2_2019.ViewModels
         private async void TrackOrder()
         {
             // The WebContainerPage gets the title and the tracking link as its binding context.
-            var parameters = new m<string, string>("Tracking de Orden", this.Order.TimeLineInfo.TrackingLink);
+            var parameters = new { Title = "Tracking de Orden", SourceUrl = this.Order.TimeLineInfo.TrackingLink };
             if (!App.Navigation.NavigationStack.Any(x => x.GetType() == typeof(WebContainerPage)))
                 await App.Navigation.PushAsync(new WebContainerPage
                 {

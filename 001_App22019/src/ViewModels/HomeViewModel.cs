@@ -9,7 +9,6 @@ using App2_2019.ViewModels.Components.Commands;
 using App2_2019.Services;
 using App2_2019.Models;
 using App2_2019.Views;
-using App2_2019.Exceptions;
 using App2_2019.Resources;
 using Xamarin.Essentials;
 
@@ -217,7 +216,7 @@ namespace App2_2019.ViewModels
                         BranchName = detalleOrden.Sucursal,
                         BranchId = detalleOrden.SucursalId,
                         Total = detalleOrden.Total,
-                        TelbelorLealPoints = detalleOrden.TelbelorLealPoints,
+                        AlreTiaPoints = detalleOrden.AlreTiaPoints,
                         Subtotal = detalleOrden.Subtotal,
                         AuthorizationCode = detalleOrden.AuthorizationCode,
                         PickupVehicle = detalleOrden.PickupVehicle,

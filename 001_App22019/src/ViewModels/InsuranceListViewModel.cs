@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using App2_2019.Exceptions;
 using App2_2019.Services;
 using App2_2019.ViewModels.Components.Commands.Insurance;
 using App2_2019.ViewModels.Interfaces;

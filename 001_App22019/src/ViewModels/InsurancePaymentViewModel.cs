@@ -1,4 +1,3 @@
-using App2_2019.Exceptions;
 using App2_2019.Models;
 using App2_2019.Services;
 using App2_2019.ViewModels.Components;

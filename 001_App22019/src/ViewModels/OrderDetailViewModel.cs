@@ -9,7 +9,6 @@ using App2_2019.ViewModels.Components.Commands;
 using App2_2019.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using static App2_2019.Enums;
 
 namespace App2_2019.ViewModels
 {

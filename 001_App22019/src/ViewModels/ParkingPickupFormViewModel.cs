@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime;
 using Xamarin.Forms;
-using static App2_2019.Enums;
 
 namespace App2_2019.ViewModels
 {

@@ -5,6 +5,7 @@ using Plugin.Media;
 using Plugin.Permissions;
 using Xamarin.Essentials;
 using Plugin.Permissions.Abstractions;
+using PermissionStatus = Plugin.Permissions.Abstractions.PermissionStatus;
 using Plugin.Media.Abstractions;
 
 namespace App2_2019.ViewModels

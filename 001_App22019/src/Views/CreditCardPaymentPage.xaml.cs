@@ -1,6 +1,4 @@
 using App2_2019.ViewModels;
-using App2_2019.Abstractions;
-using App2_2019.Models.Checkout;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using App2_2019.Extensions;
 using App2_2019.ViewModels.Components.Commands;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using System.ComponentModel;

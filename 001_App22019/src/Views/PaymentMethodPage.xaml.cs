@@ -17,7 +17,7 @@ namespace App2_2019.Views {
             base.OnAppearing();
 
             var viewModel = (PaymentMethodPageViewModel)BindingContext;
-            if (App.Checkout.DeliveryMethodType == Models.GeneralModel.Checkout.DeliveryMethod.Type.Pickup && IsFirstAppearing)
+            if (App.Checkout.DeliveryMethodType == Models.DeliveryMethodType.PickUp && IsFirstAppearing)
             {
                 // On a pickup order, open on the second payment page the first time only; Pages
                 // must hold at least two items or indexing [1] throws.

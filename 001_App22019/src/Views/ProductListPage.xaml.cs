@@ -3,15 +3,11 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using App2_2019.Views.Components;
-using App2_2019.Views.Components.Grids;
 using App2_2019.Controls;
 
-using App2_2019.Data;
 
-using App2_2019.Managers;
 using App2_2019.Services;
 using App2_2019.Models;
-using static App2_2019.Extensions.ControlExtensions;
 
 namespace App2_2019.Views
 {

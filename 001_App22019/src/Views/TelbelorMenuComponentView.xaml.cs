@@ -1,4 +1,3 @@
-using App2_2019.Models.Telbelor;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -3,7 +3,6 @@ using App2_2019.Services;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using App2_2019.PageModels;
 using Xamarin.Forms;
 
 namespace App2_2019.ViewModels.Components

@@ -1,4 +1,3 @@
-using App2_2019.PageModels;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -4,7 +4,6 @@ namespace App2_2019.Views.Components
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
 
-    [XamlFilePath("Views/Components/DeliveryMethodPropertyComponent.xaml")]
     public partial class DeliveryMethodPropertyComponent : Xamarin.Forms.ContentView
     {
         public DeliveryMethodPropertyComponent()

@@ -1,5 +1,3 @@
-using App2_2019.Utilities;
-using App2_2019.Utilities.Http;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

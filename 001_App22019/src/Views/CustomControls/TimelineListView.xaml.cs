@@ -1,6 +1,5 @@
 using System.Collections;
 using System.ComponentModel.Design.Serialization;
-using System.Runtime.InteropServices.WindowsRuntime;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Generic;

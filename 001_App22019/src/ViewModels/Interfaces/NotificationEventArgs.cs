@@ -1,4 +1,4 @@
-namespace App2_2019.Droid
+namespace App2_2019.ViewModels.Interfaces
 {
     /// <summary>
     /// Carries the title and message raised through NotificationReceived.

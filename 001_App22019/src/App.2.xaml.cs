@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-
-namespace App2_2019
-{
-    public partial class App : Application
-    {
-    }
-}

@@ -1,0 +1,8 @@
+// Interface: shows a short message on the device (DependencyService).
+namespace App2_2019.ViewModels.Interfaces
+{
+    public interface IToast
+    {
+        void Show(string message);
+    }
+}

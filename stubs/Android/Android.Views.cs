@@ -1,0 +1,19 @@
+// Stands in for Android.Views.View of Mono.Android: a native view's background and padding.
+namespace Android.Views
+{
+    public class View : Java.Lang.Object
+    {
+        int paddingLeft, paddingTop, paddingRight, paddingBottom;
+
+        public View(Android.Content.Context context)
+        {
+        }
+
+        public Android.Graphics.Drawables.Drawable Background { get; set; }
+
+        public void SetPadding(int left, int top, int right, int bottom)
+        {
+            (paddingLeft, paddingTop, paddingRight, paddingBottom) = (left, top, right, bottom);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Stands in for ExportRendererAttribute of the Forms Android platform: names the renderer of an element type.
+using System;
+
+namespace Xamarin.Forms
+{
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class ExportRendererAttribute : HandlerAttribute
+    {
+        public ExportRendererAttribute(Type handler, Type target) : base(handler, target)
+        {
+        }
+    }
+}

@@ -1,0 +1,93 @@
+// Starts stubs/ApiServer on 127.0.0.1 (a free port) and points the app at it, with HOME in a temporary folder.
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using AndroidHost;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace App22019.Tests
+{
+    public sealed class AppFixture : IDisposable
+    {
+        private readonly Process server;
+
+        public string ApiUrl { get; }
+
+        public AppFixture()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            ApiUrl = $"http://127.0.0.1:{port}/";
+
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "App22019.sln")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            string dll = Directory.GetFiles(Path.Combine(root, "stubs", "ApiServer", "bin"), "ApiServer.dll", SearchOption.AllDirectories)
+                                  .OrderByDescending(File.GetLastWriteTimeUtc).First();
+            server = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {ApiUrl.TrimEnd('/')}")
+            {
+                WorkingDirectory = Path.GetDirectoryName(dll),
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            });
+            server.OutputDataReceived += (s, e) => { };
+            server.ErrorDataReceived += (s, e) => { };
+            server.BeginOutputReadLine();
+            server.BeginErrorReadLine();
+
+            using var client = new HttpClient();
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    client.GetAsync(ApiUrl).Wait();
+                    break;
+                }
+                catch
+                {
+                    Thread.Sleep(200);
+                }
+            }
+
+            Environment.SetEnvironmentVariable("APP_API_URL", ApiUrl);
+        }
+
+        /// <summary>Starts the app as the host does, on a new phone (its own HOME).</summary>
+        public Screen Start(string url = "")
+        {
+            string home = Path.Combine(Path.GetTempPath(), "app22019-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("HOME", home);
+            return Screen.Start(url);
+        }
+
+        /// <summary>The number of the first screen line that holds the text.</summary>
+        public static string Line(string screen, string text)
+        {
+            string line = screen.Split('\n').First(l => l.Contains(text));
+            return line.Substring(0, line.IndexOf('.')).Trim();
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                server.Kill(true);
+            }
+            catch
+            {
+            }
+        }
+    }
+
+    [CollectionDefinition("app")]
+    public class AppCollection : ICollectionFixture<AppFixture>
+    {
+    }
+}
