@@ -67,6 +67,18 @@ namespace App22019.Tests
             return Screen.Start(url);
         }
 
+        /// <summary>Starts the app, closes the welcome message and signs in from the home user icon.</summary>
+        public Screen StartSignedIn(string email = "maria.perez@example.com", string password = "Clave123")
+        {
+            var screen = Start();
+            string home = screen.Do("1");
+            string login = screen.Do("tap " + Line(home, "user_x64"));
+            screen.Do("type " + Line(login, "Email") + " " + email);
+            screen.Do("type " + Line(login, "Contraseña") + " " + password);
+            screen.Do("tap " + Line(login, "Iniciar Sesión"));
+            return screen;
+        }
+
         /// <summary>The number of the first screen line that holds the text.</summary>
         public static string Line(string screen, string text)
         {

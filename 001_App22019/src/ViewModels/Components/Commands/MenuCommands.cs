@@ -62,7 +62,7 @@ namespace App2_2019.ViewModels.Components.Commands
                     // stack, matching where each one is pushed.
                     if(!App.Navigation.NavigationStack.Any(x=>x.GetType() ==typeof(ProfilePage)))
                     {
-                        await App.Navigation.PushAsync(new ProfilePage());
+                        await App.Navigation.PushAsync(new ProfilePage { BindingContext = new UserMenuViewModel() });
                     }                    
                 }
                 else
