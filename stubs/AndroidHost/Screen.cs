@@ -509,6 +509,12 @@ namespace AndroidHost
                 case RadioButton radio:
                     Add(radio, "[Opción] " + (radio.IsChecked ? "(•) " : "( ) ") + radio.Content, () => radio.IsChecked = true, indent: indent);
                     return;
+                case Xamarin.Forms.Maps.Map map:
+                    foreach (var pin in map.Pins)
+                    {
+                        Write(indent + $"(mapa) {pin.Label} · {pin.Address} · {pin.Position.Latitude.ToString("0.0000", CultureInfo.InvariantCulture)}, {pin.Position.Longitude.ToString("0.0000", CultureInfo.InvariantCulture)}");
+                    }
+                    return;
                 case WebView web:
                     Write(indent + "(web: " + ((web.Source as UrlWebViewSource)?.Url ?? "contenido") + ")");
                     return;
@@ -666,7 +672,7 @@ namespace AndroidHost
             var views = rows.GetValue(items, _ => new Dictionary<object, View>(ReferenceEqualityComparer.Instance));
             if (items is StructuredItemsView structured && structured.Header != null)
             {
-                WalkLoose(structured.Header, indent);
+                WalkLoose(structured.HeaderTemplate == null ? structured.Header : Row(items, views, structured.Header, structured.HeaderTemplate), indent);
             }
             if (source.Count == 0)
             {

@@ -220,7 +220,8 @@ namespace App2_2019.ViewModels
                         Subtotal = detalleOrden.Subtotal,
                         AuthorizationCode = detalleOrden.AuthorizationCode,
                         PickupVehicle = detalleOrden.PickupVehicle,
-                        PickupNotes =detalleOrden.PickupVehicle,
+                        PickupNotes = detalleOrden.PickupNotes,
+                        IsParkingPickup = detalleOrden.IsParkingPickup,
                         CustomerArrived = detalleOrden.CustomerArrived
                     };
 

@@ -118,9 +118,8 @@ namespace App2_2019.ViewModels
                 if (ValidateParkingPickupForm())
                 {
                     var confirmationCode = await ShoppingFactory.OnParking(OrderId, ParkingPickupVehicle, PickupNotes);
-                    // Throws if nobody subscribed to OnCustomerArrived; the error is then handled
-                    // as a connection error.
-                    OnCustomerArrived(null, EventArgs.Empty);
+                    // The sender is the confirmation code, kept by the command that opened this form.
+                    OnCustomerArrived(confirmationCode, EventArgs.Empty);
 
                     // The stale order detail page is dropped so going back does not show the
                     // pre-arrival state.

@@ -272,14 +272,13 @@ namespace App2_2019.ViewModels
 
                         PurchaseList.Add(order);
                     }
-                    // IsRefreshing is cleared only on success or error; a failed validation leaves
-                    // the refresh indicator as it was.
                     IsRefreshing = false;
                     IsLoading = false;
                 }
                 else
                 {
                     PurchaseList.Clear();
+                    IsRefreshing = false;
                     DisplayValidationMessage();
                 }
             }

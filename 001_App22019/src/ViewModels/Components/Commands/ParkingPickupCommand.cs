@@ -26,7 +26,6 @@ namespace App2_2019.ViewModels.Components.Commands {
 		/// Raised when the Command's CanExecute value changes.
 		/// </summary>
 		public event EventHandler CanExecuteChanged;
-		public event EventHandler OnCustomerArrived;
 
 		/// <summary>
 		/// Determines whether this instance can execute the specified parameter.
@@ -51,10 +50,13 @@ namespace App2_2019.ViewModels.Components.Commands {
 						OrderId = OrderDetail.OrderId
 					};
 
-					// Relays the form's arrival event through this command, so listeners subscribe
-					// here and not on the form view model.
+					// The arrival is kept on the order, so a later tap opens the detail page with the
+					// confirmation code (the sender), the notes and the vehicle.
 					vm.OnCustomerArrived += (e, args) => {
-						OnCustomerArrived.Invoke(null, EventArgs.Empty);
+						OrderDetail.CustomerArrived = true;
+						OrderDetail.AuthorizationCode = (string)e;
+						OrderDetail.PickupNotes = vm.PickupNotes;
+						OrderDetail.PickupVehicle = vm.PickupVehicle;
 					};
 
 					// Repeated taps do not push a second form page while one is already on the
