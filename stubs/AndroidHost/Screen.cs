@@ -42,6 +42,8 @@ namespace AndroidHost
         public static Screen Start(string url)
         {
             var screen = new Screen(MainThread.Start());
+            // A new start is a new process: no App of an earlier start is alive.
+            App2_2019.App.Instance = null;
             screen.main.Invoke(() => Phone.Launch(url));
             screen.WaitIdle();
             screen.Show();
