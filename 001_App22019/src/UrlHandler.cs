@@ -22,7 +22,7 @@ namespace App2_2019
                 {
                     var parameters = new System.Collections.Generic.List<MenuOptionParameter>();
                     // The host is upper-cased and parsed as a Pages name; an unknown host makes
-                    // Enum.Parse throw, and the exception is rethrown.
+                    // Enum.Parse throw, and the exception is shown as an error.
                     if (Enum.Parse(typeof(Pages), uri.Host.ToUpper()) is Pages pagesEnum)
                         switch (pagesEnum)
                         {
@@ -68,9 +68,9 @@ namespace App2_2019
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                throw;
+                App.Instance.HandleException(ex);
             }
         }
     }

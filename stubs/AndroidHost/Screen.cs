@@ -510,7 +510,13 @@ namespace AndroidHost
                     Add(radio, "[Opción] " + (radio.IsChecked ? "(•) " : "( ) ") + radio.Content, () => radio.IsChecked = true, indent: indent);
                     return;
                 case WebView web:
-                    Write(indent + "(web: " + ((web.Source as UrlWebViewSource)?.Url ?? "contenido") + ")");
+                    Write(indent + "(web: " + ((web.Source as UrlWebViewSource)?.Url ?? (web.Source as HtmlWebViewSource)?.Html ?? "contenido") + ")");
+                    return;
+                case Xamarin.Forms.Maps.Map map:
+                    foreach (var pin in map.Pins)
+                    {
+                        Write(indent + "(pin: " + pin.Label + " · " + pin.Address + ")");
+                    }
                     return;
                 case ActivityIndicator indicator:
                     if (indicator.IsRunning)

@@ -94,7 +94,7 @@ app.MapPost("/api/version", (VersionIn v) =>
 app.MapPost("/api/salesChannels/Welcome", (HttpRequest r) =>
 {
     var u = Me(r);
-    return new { Message = string.Format(S.WelcomeMessage, u == null ? "" : $", {u.FirstName},"), MessageHtml = "" };
+    return new { Message = string.Format(S.WelcomeMessage, u == null ? "" : $", {u.FirstName},"), MessageHtml = S.WelcomeMessageHtml ?? "" };
 });
 app.MapGet("/Banners", (HttpRequest r) => store.D.Banners.Where(b => b.From <= DateTime.Today && DateTime.Today <= b.To).OrderBy(b => b.Priority)
     .Select(b => new { Banner_Image = Link(r, "Images/" + b.Image), b.Page_Url, b.Priority }));
