@@ -520,12 +520,6 @@ namespace AndroidHost
                 case WebView web:
                     Write(indent + "(web: " + ((web.Source as UrlWebViewSource)?.Url ?? (web.Source as HtmlWebViewSource)?.Html ?? "contenido") + ")");
                     return;
-                case Xamarin.Forms.Maps.Map map:
-                    foreach (var pin in map.Pins)
-                    {
-                        Write(indent + "(pin: " + pin.Label + " · " + pin.Address + ")");
-                    }
-                    return;
                 case ActivityIndicator indicator:
                     if (indicator.IsRunning)
                     {

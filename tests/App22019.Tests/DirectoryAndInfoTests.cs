@@ -87,7 +87,7 @@ namespace App22019.Tests
             Assert.Equal(4, branches.Split('\n').Count(l => l.Contains("[Fila] Sucursal")));
 
             string map = Tap(screen, branches, "GPS.png");
-            Assert.Equal(4, map.Split('\n').Count(l => l.Contains("(pin: Sucursal")));
+            Assert.Equal(4, map.Split('\n').Count(l => l.Contains("(mapa) Sucursal")));
 
             branches = screen.Do("back");
             string found = screen.Do("type " + AppFixture.Line(branches, "Buscar sucursal") + " santiago");
