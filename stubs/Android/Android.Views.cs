@@ -1,4 +1,4 @@
-// Stands in for Android.Views.View of Mono.Android: a native view's background and padding.
+// Stands in for Android.Views.View of Mono.Android: a native view's background, padding and click.
 namespace Android.Views
 {
     public class View : Java.Lang.Object
@@ -10,6 +10,15 @@ namespace Android.Views
         }
 
         public Android.Graphics.Drawables.Drawable Background { get; set; }
+
+        public event System.EventHandler Click;
+
+        // A finger on the view: its click handlers run.
+        public bool PerformClick()
+        {
+            Click?.Invoke(this, System.EventArgs.Empty);
+            return Click != null;
+        }
 
         public void SetPadding(int left, int top, int right, int bottom)
         {

@@ -1,4 +1,4 @@
-// Stands in for Android.Widget of Mono.Android: toasts, each shown as one printed line.
+// Stands in for Android.Widget of Mono.Android: toasts, each shown as one printed line, and the button with its text.
 namespace Android.Widget
 {
     public enum ToastLength
@@ -24,5 +24,14 @@ namespace Android.Widget
         {
             System.Console.Out.WriteLine("Toast: " + text);
         }
+    }
+
+    public class Button : Android.Views.View
+    {
+        public Button(Android.Content.Context context) : base(context)
+        {
+        }
+
+        public string Text { get; set; }
     }
 }

@@ -536,6 +536,12 @@ namespace AndroidHost
                     WalkChildren(refresh, indent);
                     return;
                 default:
+                    // A view drawn by its own renderer shows the renderer's native button.
+                    if (element is View drawn && Platform.GetRenderer(drawn)?.View is global::Android.Widget.Button native)
+                    {
+                        Add(drawn, "[Botón] " + native.Text, () => native.PerformClick(), indent: indent);
+                        return;
+                    }
                     WalkChildren(element, indent);
                     return;
             }

@@ -67,7 +67,8 @@ public class Store
 {
     public Data D;
     public Settings S => D.Settings;
-    readonly Dictionary<string, string> tokens = new();
+    // A token is the user id signed with a fixed secret, so it stays valid when the server starts again.
+    static readonly byte[] TokenSecret = Encoding.UTF8.GetBytes("app22019-api-replacement");
     public readonly Dictionary<Guid, CartIn> Carts = new();
     public readonly Dictionary<string, (byte[] Bytes, string Type)> Uploads = new(StringComparer.OrdinalIgnoreCase);
     public readonly List<object> ContactMessages = new();
@@ -105,11 +106,14 @@ public class Store
         foreach (var value in authorization.SelectMany(a => (a ?? "").Split(',')))
         {
             var parts = value.Trim().Split(' ', 2);
-            if (parts.Length == 2 && parts[0].Equals("Bearer", StringComparison.OrdinalIgnoreCase) && tokens.TryGetValue(parts[1].Trim(), out var userId))
+            var userId = parts.Length == 2 ? parts[1].Trim().Split('.')[0] : "";
+            if (parts.Length == 2 && parts[0].Equals("Bearer", StringComparison.OrdinalIgnoreCase) && Token(userId) == parts[1].Trim())
                 return D.Users.FirstOrDefault(u => u.UserId == userId);
         }
         return null;
     }
+
+    static string Token(string userId) => userId + "." + Convert.ToHexString(HMACSHA256.HashData(TokenSecret, Encoding.UTF8.GetBytes(userId)));
 
     public UserRec UserByEmail(string email) => D.Users.FirstOrDefault(u => string.Equals(u.Email, email?.Trim(), StringComparison.OrdinalIgnoreCase) || string.Equals(u.UserName, email?.Trim(), StringComparison.OrdinalIgnoreCase));
 
@@ -117,8 +121,7 @@ public class Store
     public object Session(UserRec u, string facebookToken = null)
     {
         if (u == null) return new { TokenInfo = (object)null, UserInfo = (object)null };
-        var token = Convert.ToHexString(RandomNumberGenerator.GetBytes(24));
-        tokens[token] = u.UserId;
+        var token = Token(u.UserId);
         return new { TokenInfo = new { Access_Token = token, Token_Type = "bearer", Facebook_Access_Token = facebookToken }, UserInfo = UserView(u) };
     }
 

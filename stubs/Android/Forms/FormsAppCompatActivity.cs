@@ -19,6 +19,17 @@ namespace Xamarin.Forms.Platform.Android
         {
             this.application = application;
             Application.Current = application;
+            // A new main page gets a new platform: the modal pages of the old one are gone.
+            application.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(Application.MainPage))
+                {
+                    for (int i = application.NavigationProxy.ModalStack.Count; i > 0; i--)
+                    {
+                        application.NavigationProxy.PopModalAsync(false);
+                    }
+                }
+            };
             MainThread.Current.Idle += ShowPages;
         }
 
