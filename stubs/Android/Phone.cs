@@ -23,6 +23,8 @@ namespace AndroidStandIn
         // Starts the app as the launcher does; on the app's first start Firebase hands it the device token.
         public static void Launch(string url)
         {
+            // The app's files folder (MyDocuments) exists on a phone; here it is HOME/Documents.
+            System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
             var launcher = AppTypes.First(x => x.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             var intent = new Intent(Application.Context, launcher);
             if (!string.IsNullOrEmpty(url))

@@ -351,6 +351,7 @@ app.MapPost("/api/cart", (CartIn c, HttpRequest r) =>
     store.Carts[c.ShoppingCartId] = c;
     return Reply(0, $"Carrito actualizado: {c.Items.Sum(i => i.Quantity)} artículos.");
 });
+app.MapGet("/api/cart/{id:guid}", (Guid id) => store.Carts.TryGetValue(id, out var c) ? Results.Ok(c) : Results.NotFound());
 app.MapPost("/api/cart/validate", (List<CartLine> items, HttpRequest r) =>
 {
     if (Me(r) is not { } u) return Results.Unauthorized();

@@ -234,13 +234,9 @@ namespace App2_2019.ViewModels
         public bool HasSuggestedProducts { get; set; }
         public ObservableCollection<ProductViewModel> SuggestedProducts { get; }
 
-        /// <summary>
-        /// Uses Id, not ItemId; the two are set separately and Id stays 0 unless assigned
-        /// internally.
-        /// </summary>
         public void GetSuggestedProducts()
         {
-            GetSuggestedProducts(Id);
+            GetSuggestedProducts(ItemId);
         }
 
         /// <summary>
@@ -333,8 +329,7 @@ namespace App2_2019.ViewModels
                         Tax = product.Tax,
                         Disclaimer = product.Disclaimer,
                     };
-                    // The page receives product.Id while suggestions below are loaded by ItemId.
-                    var productDetail = new ProductDetailPage(product.Id)
+                    var productDetail = new ProductDetailPage(product.ItemId)
                     {
                         BindingContext = item
                     };
