@@ -96,6 +96,20 @@ namespace App22019.Tests
             {
             }
         }
+
+        /// <summary>Waits for the next line the web API replacement prints that holds the text (e.g. a code it sends).</summary>
+        public Func<string> ServerLine(string text)
+        {
+            var line = new TaskCompletionSource<string>();
+            server.OutputDataReceived += (s, e) =>
+            {
+                if (e.Data != null && e.Data.Contains(text))
+                {
+                    line.TrySetResult(e.Data);
+                }
+            };
+            return () => line.Task.Wait(10000) ? line.Task.Result : "";
+        }
     }
 
     [CollectionDefinition("app")]
