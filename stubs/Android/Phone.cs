@@ -23,6 +23,8 @@ namespace AndroidStandIn
         // Starts the app as the launcher does; on the app's first start Firebase hands it the device token.
         public static void Launch(string url)
         {
+            // The app's files folder (MyDocuments, where the cart is kept) exists on a phone.
+            Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
             var launcher = AppTypes.First(x => x.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             var intent = new Intent(Application.Context, launcher);
             if (!string.IsNullOrEmpty(url))

@@ -628,6 +628,9 @@ namespace AndroidHost
                 case ImageButton imageButton:
                     images.Add(ImageName(imageButton.Source));
                     return;
+                case Entry entry:
+                    words.Add(Field(entry.Placeholder, entry.Text, entry.IsPassword));
+                    return;
                 case ItemsView _:
                     return;
             }
