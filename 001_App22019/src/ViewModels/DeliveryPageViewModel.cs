@@ -180,9 +180,7 @@ namespace App2_2019.ViewModels
                     if (confirm)
                     {
                         await GoToAddressPage(SelectedAddress);
-                        // This early return and the one for a null address skip the reset below,
-                        // so IsLoading stays true. Later calls then return false until a refresh
-                        // or save clears it.
+                        IsLoading = false;
                         return false;
                     }
                     else
