@@ -90,9 +90,8 @@ namespace App2_2019
 
         public static void RemoveAlarm(Alarm alarm)
         {
-            // Matched by AlarmId, while the notification is cancelled by the NotificationId of the
-            // stored copy.
-            var itemToDelete = Alarms.FirstOrDefault(a => a.AlarmId == alarm.AlarmId);
+            // Matched by NotificationId, the only id AddAlarm gives an alarm.
+            var itemToDelete = Alarms.FirstOrDefault(a => a.NotificationId == alarm.NotificationId);
             NotificationManager.DeleteNotification(itemToDelete.NotificationId);
             Alarms.Remove(itemToDelete);
             UpdateFile();

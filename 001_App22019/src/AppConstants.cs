@@ -22,9 +22,9 @@ namespace App2_2019
         public static string ApiImagesUrl { get { return "https://ws.store.example:9092/Images/"; } }
 
         /// <summary>
-        /// Evaluated once when the class is first used, so it reflects login state at that moment.
+        /// Evaluated on each use, so it reflects login state at that moment.
         /// </summary>
-        public static string[] SubscriptionTags { get; set; } = new string[] { App.Instance.IsAuthenticated ? $"userId:{App.Instance.UserInfo.UserId}" : "default" };
+        public static string[] SubscriptionTags { get => new string[] { App.Instance.IsAuthenticated ? $"userId:{App.Instance.UserInfo.UserId}" : "default" }; }
 
         /// <summary>
         /// The $(...) placeholders are template parameters filled in for each push; the url field

@@ -18,7 +18,7 @@ namespace App2_2019.Droid
         const string channelName = "Default";
         const string channelDescription = "The default channel for notifications.";
 
-        int messageId = -1;
+        static int messageId = -1;
 
         int pendingIntentId;
 

@@ -47,9 +47,10 @@ namespace App2_2019.Droid
         **/
         public static long FirstReminder(DateTime startTime)
         {
-            // Year and month stay those of the current date. Only day, hour and minute come from
-            // startTime, and seconds are set to zero.
+            // Seconds are set to zero.
             Calendar calendar = Calendar.Instance;
+            calendar.Set(CalendarField.Year, startTime.Year);
+            calendar.Set(CalendarField.Month, startTime.Month - 1);
             calendar.Set(CalendarField.DayOfMonth, startTime.Day);
             calendar.Set(CalendarField.HourOfDay, startTime.Hour);
             calendar.Set(CalendarField.Minute, startTime.Minute);

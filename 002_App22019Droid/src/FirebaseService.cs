@@ -51,8 +51,9 @@ namespace App2_2019.Droid
                 intent.PutExtra("url", url);
             }
             
-            // Request code 0 with OneShot: this PendingIntent can be sent only once.
-            var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot);
+            // Request code 0 with OneShot: this PendingIntent can be sent only once. UpdateCurrent
+            // gives a pending one the url of this push.
+            var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
             // CHANNEL_ID is created in MainActivity.OnCreate. On Android O and later the channel
             // must exist for the notification to appear.
             var notificationBuilder = new NotificationCompat.Builder(this, MainActivity.CHANNEL_ID)

@@ -3,6 +3,8 @@ namespace Java.Util
 {
     public enum CalendarField
     {
+        Year = 1,
+        Month = 2,
         DayOfMonth = 5,
         HourOfDay = 11,
         Minute = 12,
@@ -11,13 +13,14 @@ namespace Java.Util
 
     public class Calendar : Java.Lang.Object
     {
-        System.DateTime start;
-        int day, hour, minute, second;
+        int millisecond;
+        int year, month, day, hour, minute, second;
 
+        // Month counts from 0, as Java's does.
         Calendar(System.DateTime now)
         {
-            start = new System.DateTime(now.Year, now.Month, 1).AddMilliseconds(now.Millisecond);
-            (day, hour, minute, second) = (now.Day, now.Hour, now.Minute, now.Second);
+            millisecond = now.Millisecond;
+            (year, month, day, hour, minute, second) = (now.Year, now.Month - 1, now.Day, now.Hour, now.Minute, now.Second);
         }
 
         public static Calendar Instance => new Calendar(System.DateTime.Now);
@@ -26,6 +29,8 @@ namespace Java.Util
         {
             switch (field)
             {
+                case CalendarField.Year: year = value; break;
+                case CalendarField.Month: month = value; break;
                 case CalendarField.DayOfMonth: day = value; break;
                 case CalendarField.HourOfDay: hour = value; break;
                 case CalendarField.Minute: minute = value; break;
@@ -35,6 +40,6 @@ namespace Java.Util
 
         // Out-of-range fields roll over into the next ones, as a lenient calendar does.
         public long TimeInMillis =>
-            new System.DateTimeOffset(start.AddDays(day - 1).AddHours(hour).AddMinutes(minute).AddSeconds(second)).ToUnixTimeMilliseconds();
+            new System.DateTimeOffset(new System.DateTime(year, 1, 1).AddMonths(month).AddDays(day - 1).AddMilliseconds(millisecond).AddHours(hour).AddMinutes(minute).AddSeconds(second)).ToUnixTimeMilliseconds();
     }
 }

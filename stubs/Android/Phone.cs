@@ -2,6 +2,7 @@
 // delivers what Android would (alarms, notification taps, boot, pushes, sleep and resume).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Android.App;
@@ -23,6 +24,8 @@ namespace AndroidStandIn
         // Starts the app as the launcher does; on the app's first start Firebase hands it the device token.
         public static void Launch(string url)
         {
+            // The app's own files folder, which Android gives each app (SpecialFolder.MyDocuments).
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Documents"));
             var launcher = AppTypes.First(x => x.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             var intent = new Intent(Application.Context, launcher);
             if (!string.IsNullOrEmpty(url))

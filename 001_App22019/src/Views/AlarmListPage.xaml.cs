@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using App2_2019.Models;
+using App2_2019.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -12,7 +13,7 @@ namespace App2_2019.Views
     {
         public AlarmListPage()
         {
-            AddCommand = new Command(async () => await App.Navigation.PushAsync(new AddAlarmPage()));
+            AddCommand = new Command(async () => await App.Navigation.PushAsync(new AddAlarmPage { BindingContext = new AddAlarmViewModel() }));
             DeleteCommand = new Command<Alarm>(DeleteAlarm);
             InitializeComponent();
             BindingContext = this;
