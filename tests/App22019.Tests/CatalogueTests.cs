@@ -107,6 +107,22 @@ namespace App22019.Tests
         }
 
         [Fact]
+        public void OnSaleSwitchListsOnlyDiscountedProducts()
+        {
+            var (screen, store) = OpenStore();
+            string filters = Tap(screen, store, "Buscar producto", 2);
+            filters = Tap(screen, filters, "En Descuento", 1);
+            Assert.Contains("[Interruptor] sí", filters);
+
+            string list = Tap(screen, filters, "Aplicar");
+            Assert.Equal(7, Rows(list));
+            Assert.Contains("Acetaminofén 500 mg 24 tabletas · RD$ 120.00 · RD$ 150.00", list);
+            Assert.DoesNotContain("Multivitamínico", list);
+            Assert.DoesNotContain("Ibuprofeno", list);
+            screen.Do("quit");
+        }
+
+        [Fact]
         public void CategoryTileOpensItsGridWithDisclaimersAndACuratedList()
         {
             var (screen, popup) = OpenTile("[Toque] Belleza");
@@ -119,8 +135,9 @@ namespace App22019.Tests
             Assert.Contains("Hasta agotar existencias.", grid);
             Assert.Contains("Ofertas", grid);
 
+            // The list asks for allowSale=true: its products on sale.
             string list = Tap(screen, grid, "Lo más nuevo");
-            Assert.Equal(3, Rows(list));
+            Assert.Equal(2, Rows(list));
             Assert.Contains("Protector solar FPS 50", list);
             Assert.Contains("Perfume floral 100 ml", list);
             screen.Do("quit");
@@ -240,13 +257,14 @@ namespace App22019.Tests
         }
 
         [Fact]
-        public void RemovingTheLastLineEmptiesTheCart()
+        public void RemovingALineKeepsTheDiscountOfTheRestAndTheLastEmptiesTheCart()
         {
             var (screen, cart) = CartWithTwoProducts();
             // The trash icon is the touchable line after each product name.
             string one = Tap(screen, cart, "Acetaminofén", 1);
             Assert.DoesNotContain("Acetaminofén", one);
             Assert.Contains("RD$ 850.00", one);
+            Assert.Matches(@"Descuento\s+\d+\. RD\$ 122\.88\s+\d+\. Impuesto", one);
 
             string none = Tap(screen, one, "Protector solar", 1);
             Assert.Contains("No hay productos agregados...", none);

@@ -37,6 +37,7 @@ namespace App2_2019.ViewModels.Components.Commands.Cart {
 				this.CartPageViewModel.GetCartItems();
 				this.CartPageViewModel.OnPropertyChanged("TaxAmount");
 				this.CartPageViewModel.OnPropertyChanged("Discount");
+				this.CartPageViewModel.OnPropertyChanged("HasDiscount");
 				this.CartPageViewModel.OnPropertyChanged("Subtotal");
 				this.CartPageViewModel.OnPropertyChanged("Total");
 			}
