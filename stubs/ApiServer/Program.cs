@@ -114,7 +114,8 @@ app.MapGet("/PickupBranches", (HttpRequest r) =>
         return new
         {
             x.B.Id, x.B.Name, x.B.Address, x.B.Phone, Image = Link(r, x.B.Image), Schedule = Schedule(x.B), x.B.Latitude, x.B.Longitude, IsAvailable = open, IsWorkingToday = working, IsEnabled = true,
-            IsDefaultBranch = i == 0 && lat.HasValue, NotAvailableMessage = open ? "" : working ? $"Horario de hoy: {x.B.OpenHour}:00 - {x.B.CloseHour}:00" : "Esta sucursal no abre hoy.", x.Distance
+            IsDefaultBranch = i == 0 && lat.HasValue, NotAvailableMessage = open ? "" : working ? $"Horario de hoy: {x.B.OpenHour}:00 - {x.B.CloseHour}:00" : "Esta sucursal no abre hoy.", x.Distance,
+            PickupStartTime = TimeSpan.FromHours(working ? x.B.OpenHour : 0), PickupEndTime = TimeSpan.FromHours(working ? x.B.CloseHour : 0)
         };
     });
 });

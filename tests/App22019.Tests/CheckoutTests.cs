@@ -65,6 +65,20 @@ namespace App22019.Tests
             return Tap(screen, pickup, "[Botón] Continuar");
         }
 
+        /// <summary>On the delivery page: "+" and a new address in Cienfuegos, a sector without delivery; back on the list.</summary>
+        private static string AddAddress(Screen screen, string addresses, string name)
+        {
+            string form = Tap(screen, addresses, "plus_iconx64");
+            screen.Do("type " + AppFixture.Line(form, "Nombre Dirección") + " " + name);
+            Tap(screen, Tap(screen, form, "Seleccionar Provincia"), "Santiago");
+            Tap(screen, Tap(screen, form, "Seleccionar Municipio"), "Santiago de los Caballeros");
+            Tap(screen, Tap(screen, form, "Seleccionar Sector"), "Cienfuegos");
+            screen.Do("type " + AppFixture.Line(form, "Calle") + " Calle 5");
+            screen.Do("type " + AppFixture.Line(form, "Número") + " 8");
+            screen.Do("type " + AppFixture.Line(form, "Teléfono") + " 8095550000");
+            return Tap(screen, form, "Aceptar");
+        }
+
         private static string ChoosePayment(Screen screen, string checkout, string method)
         {
             return Tap(screen, Tap(screen, checkout, "Método de Pago"), method);
@@ -123,6 +137,39 @@ namespace App22019.Tests
             string checkout = Tap(screen, screen.Do("back"), "Casa");
             Assert.Contains("== CheckoutPage ==", checkout);
             Assert.Contains("Delivery · Casa · Calle Los Robles 12", checkout);
+            screen.Do("quit");
+        }
+
+        [Fact]
+        public void AddressSavedFromHomeDeliveryIsListedOnce()
+        {
+            var screen = app.StartSignedIn();
+            string name = "Finca " + new Random().Next(1000, 9999);
+            string addresses = AddAddress(screen, Tap(screen, Checkout(screen), "· Delivery"), name);
+            Assert.Single(addresses.Split('\n'), l => l.Contains("[Fila] Casa"));
+            Assert.Single(addresses.Split('\n'), l => l.Contains(name));
+            screen.Do("quit");
+        }
+
+        [Fact]
+        public void HomeDeliveryToAnAddressWithoutServiceShowsTheServerMessage()
+        {
+            var screen = app.StartSignedIn();
+            string name = "Finca " + new Random().Next(1000, 9999);
+            string addresses = AddAddress(screen, Tap(screen, Checkout(screen), "· Delivery"), name);
+            Assert.Contains("No tenemos servicio de entrega en Cienfuegos.", Tap(screen, addresses, name));
+            Assert.Contains("== DeliveryPage ==", screen.Do("1"));
+            screen.Do("quit");
+        }
+
+        [Fact]
+        public void PickupTimeOffersTheChosenBranchHours()
+        {
+            var screen = app.StartSignedIn();
+            string pickup = Tap(screen, Tap(screen, Checkout(screen), "· Pickup"), "Sucursal Naco");
+            MorningClock();
+            pickup = Tap(screen, Tap(screen, pickup, "hora de recogida"), "10:00 PM - 11:00 PM");
+            Assert.Contains("hora de recogida...: 10:00 PM - 11:00 PM", pickup);
             screen.Do("quit");
         }
 

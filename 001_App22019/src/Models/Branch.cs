@@ -1,4 +1,6 @@
 // DTO: a store branch.
+using System;
+
 namespace App2_2019.Models
 {
     public class Branch
@@ -11,5 +13,13 @@ namespace App2_2019.Models
         public string Schedule { get; set; }
         public decimal Latitude { get; set; }
         public decimal Longitude { get; set; }
+        public bool IsAvailable { get; set; }
+        public bool IsWorkingToday { get; set; }
+        public bool IsEnabled { get; set; }
+        public bool IsDefaultBranch { get; set; }
+        public string NotAvailableMessage { get; set; }
+        public double Distance { get; set; }
+        public TimeSpan PickupStartTime { get; set; }
+        public TimeSpan PickupEndTime { get; set; }
     }
 }

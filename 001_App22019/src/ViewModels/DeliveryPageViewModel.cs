@@ -128,14 +128,18 @@ namespace App2_2019.ViewModels
 
         /// <summary>
         /// Does nothing when no address is selected. The delivery method is set and listeners are
-        /// told only after IsValid passes.
+        /// told only after IsValid passes; otherwise the server's message, if any, is shown.
         /// </summary>
         public async void OnAddressSelected()
         {
             if (SelectedAddress != null)
             {
                 if (await IsValid() == false)
+                {
+                    if (Errors.Any())
+                        DisplayValidationMessage();
                     return;
+                }
 
                 App.Checkout.DeliveryMethodType = DeliveryMethodType.Delivery;
                 // Invoke is called without a null check, so this throws when no handler is
@@ -164,6 +168,7 @@ namespace App2_2019.ViewModels
                     return false;
 
                 IsLoading = true;
+                Errors.Clear();
 
                 var isValid = false;
                 var validatingOrder = new Order() { DeliveryMethod = new OrderDeliveryMethod() };
@@ -211,7 +216,7 @@ namespace App2_2019.ViewModels
                     var validateResponse = await ShoppingFactory.ValidateOrder(1, validatingOrder);
 
                     // Any non-zero code counts as a rejection, and the server message goes into
-                    // Errors.
+                    // Errors, which OnAddressSelected shows.
                     isValid = validateResponse.Code == 0;
                     if (!isValid)
                         Errors.Add(validateResponse.Message);
@@ -235,11 +240,11 @@ namespace App2_2019.ViewModels
             var addressViewModel = new AddressViewModel(false);
             if (parameter != null)
                 addressViewModel = parameter;
-            // After a save the flags are set so that LoadAddresses passes its guards and reloads
-            // the list. A new handler is added on every call.
+            // After a save IsRefreshing is set, so the page's RefreshView or the call below
+            // reloads the list once (the other finds IsLoading set and returns). A new handler is
+            // added on every call.
             addressViewModel.SaveCommand.OnAddressSaved += (o, e) => {
                 IsRefreshing = true;
-                IsLoading = false;
                 LoadAddresses();
             };
 

@@ -161,9 +161,14 @@ namespace App2_2019.ViewModels
                             Schedule = branch.Schedule,
                             Latitude = branch.Latitude,
                             Longitude = branch.Longitude,
-                            IsAvailable = true,
-                            IsEnabled = true,
-                            IsWorkingToday = true
+                            IsAvailable = branch.IsAvailable,
+                            IsEnabled = branch.IsEnabled,
+                            IsWorkingToday = branch.IsWorkingToday,
+                            IsDefaultBranch = branch.IsDefaultBranch,
+                            NotAvailableMessage = branch.NotAvailableMessage,
+                            Distance = branch.Distance,
+                            PickupStartTime = branch.PickupStartTime,
+                            PickupEndTime = branch.PickupEndTime
                         });
                     if (Branches.Any())
                         AndroidBranches.Add(new BranchViewModelGroup("Sucursales", Branches.ToList()));
@@ -220,7 +225,7 @@ namespace App2_2019.ViewModels
         {
             if (!App.Navigation.ModalStack.Any(x => x.GetType() == typeof(DateTimePickerModalPage)))
             {
-                var viewModel = new DateTimePickerViewModel();
+                var viewModel = new DateTimePickerViewModel(SelectedBranch?.PickupStartTime, SelectedBranch?.PickupEndTime);
                 viewModel.OnItemSelected += SetPickupTime;
                 await App.Navigation.PushModalAsync(new DateTimePickerModalPage { BindingContext = viewModel }, true);
             }
