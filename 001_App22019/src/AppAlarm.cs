@@ -23,6 +23,10 @@ namespace App2_2019
         /// </summary>
         public static void Initialize()
         {
+            // A later App in the same process (the activity made again) keeps the first
+            // subscription, so a reminder is shown once.
+            if (NotificationManager != null)
+                return;
             NotificationManager = DependencyService.Get<INotificationManager>();
             NotificationManager.NotificationReceived += (sender, eventArgs) =>
             {
@@ -116,6 +120,7 @@ namespace App2_2019
 
         public static void ShowNotification(string title, string message)
         {
+            App.DisplayAlert(title, message, "OK");
         }
     }
 }

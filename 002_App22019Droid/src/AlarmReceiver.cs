@@ -63,7 +63,7 @@ namespace App2_2019.Droid
             messageId++;
             // The alarm's notification id is also the request code. UpdateCurrent replaces the
             // extras of an earlier PendingIntent that has the same code.
-            var resultPendingIntent = PendingIntent.GetActivity(context, pendingIntentId, intent, PendingIntentFlags.UpdateCurrent);
+            var resultPendingIntent = PendingIntent.GetActivity(context, pendingIntentId, new Intent(context, typeof(MainActivity)).PutExtras(intent), PendingIntentFlags.UpdateCurrent);
 
             var notification = new NotificationCompat.Builder(context, channelId)
                 .SetContentIntent(resultPendingIntent)

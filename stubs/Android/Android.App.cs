@@ -126,11 +126,13 @@ namespace Android.App
         {
             Cancel(operation);
             Scheduled.Add(new ScheduledAlarm { TriggerAtMillis = triggerAtMillis, IntervalMillis = intervalMillis, Operation = operation });
+            AndroidStandIn.Phone.Save();
         }
 
         public void Cancel(PendingIntent operation)
         {
             Scheduled.RemoveAll(x => x.Operation == operation);
+            AndroidStandIn.Phone.Save();
         }
     }
 
@@ -145,9 +147,9 @@ namespace Android.App
     {
         internal static readonly List<PendingIntent> Created = new List<PendingIntent>();
 
-        readonly bool broadcast;
-        readonly int requestCode;
-        readonly PendingIntentFlags flags;
+        internal readonly bool broadcast;
+        internal readonly int requestCode;
+        internal readonly PendingIntentFlags flags;
 
         internal Intent Intent { get; private set; }
 
@@ -168,7 +170,7 @@ namespace Android.App
 
         // The same kind, request code, component and action give back the same PendingIntent; its
         // extras change only with UpdateCurrent.
-        static PendingIntent Get(bool broadcast, int requestCode, Intent intent, PendingIntentFlags flags)
+        internal static PendingIntent Get(bool broadcast, int requestCode, Intent intent, PendingIntentFlags flags)
         {
             var pendingIntent = Created.FirstOrDefault(x => x.broadcast == broadcast && x.requestCode == requestCode && x.Intent.Component == intent.Component && x.Intent.Action == intent.Action);
             if (pendingIntent == null)

@@ -58,6 +58,7 @@ namespace Android.Content.PM
         public void SetComponentEnabledSetting(ComponentName componentName, ComponentEnabledState newState, ComponentEnableOption flags)
         {
             States[componentName.Type] = newState;
+            AndroidStandIn.Phone.Save();
         }
 
         public PackageInfo GetPackageInfo(string packageName, int flags)

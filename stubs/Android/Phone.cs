@@ -1,5 +1,7 @@
 // The stand-in device the host drives: it launches the app, keeps its running activities, and
-// delivers what Android would (alarms, notification taps, boot, pushes, sleep and resume).
+// delivers what Android would (alarms, notification taps, boot, pushes, sleep and resume). What the
+// phone keeps outside the app's process (scheduled alarms, components' enabled states) is kept in a
+// file under HOME, beside the app's files, so a new start with the same HOME is the same phone.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +10,7 @@ using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
+using Newtonsoft.Json;
 
 namespace AndroidStandIn
 {
@@ -21,11 +24,32 @@ namespace AndroidStandIn
 
         static Type[] AppTypes => Assembly.Load(AppAssembly).GetTypes();
 
+        static string StateFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "phone.json");
+
+        // The file's content: the scheduled alarms with their pending intents, and the components' states.
+        internal sealed class SavedAlarm
+        {
+            public long TriggerAtMillis;
+            public long IntervalMillis;
+            public bool Broadcast;
+            public int RequestCode;
+            public PendingIntentFlags Flags;
+            public string Component;
+            public Dictionary<string, object> Extras;
+        }
+
+        internal sealed class SavedState
+        {
+            public List<SavedAlarm> Alarms = new List<SavedAlarm>();
+            public Dictionary<string, ComponentEnabledState> Components = new Dictionary<string, ComponentEnabledState>();
+        }
+
         // Starts the app as the launcher does; on the app's first start Firebase hands it the device token.
         public static void Launch(string url)
         {
             // The app's own files folder, which Android gives each app (SpecialFolder.MyDocuments).
             Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Documents"));
+            Load();
             var launcher = AppTypes.First(x => x.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             var intent = new Intent(Application.Context, launcher);
             if (!string.IsNullOrEmpty(url))
@@ -77,6 +101,46 @@ namespace AndroidStandIn
             activities.Remove(activity);
         }
 
+        // Written whenever an alarm is set, cancelled or fired, or a component's state changes.
+        internal static void Save()
+        {
+            var state = new SavedState
+            {
+                Alarms = AlarmManager.Device.Scheduled.Select(x => new SavedAlarm { TriggerAtMillis = x.TriggerAtMillis, IntervalMillis = x.IntervalMillis, Broadcast = x.Operation.broadcast, RequestCode = x.Operation.requestCode, Flags = x.Operation.flags, Component = x.Operation.Intent.Component.AssemblyQualifiedName, Extras = x.Operation.Intent.Extras?.Values }).ToList(),
+                Components = PackageManager.Device.States.ToDictionary(x => x.Key.AssemblyQualifiedName, x => x.Value)
+            };
+            File.WriteAllText(StateFile, JsonConvert.SerializeObject(state));
+        }
+
+        // A new start reads what the phone kept; with no file it is a new phone. The extras are the
+        // strings and numbers the app put in.
+        static void Load()
+        {
+            var state = File.Exists(StateFile) ? JsonConvert.DeserializeObject<SavedState>(File.ReadAllText(StateFile)) : new SavedState();
+            AlarmManager.Device.Scheduled.Clear();
+            foreach (var alarm in state.Alarms)
+            {
+                var intent = new Intent(Application.Context, Type.GetType(alarm.Component));
+                foreach (var extra in alarm.Extras ?? new Dictionary<string, object>())
+                {
+                    if (extra.Value is long number)
+                    {
+                        intent.PutExtra(extra.Key, (int)number);
+                    }
+                    else
+                    {
+                        intent.PutExtra(extra.Key, (string)extra.Value);
+                    }
+                }
+                AlarmManager.Device.Scheduled.Add(new AlarmManager.ScheduledAlarm { TriggerAtMillis = alarm.TriggerAtMillis, IntervalMillis = alarm.IntervalMillis, Operation = PendingIntent.Get(alarm.Broadcast, alarm.RequestCode, intent, alarm.Flags) });
+            }
+            PackageManager.Device.States.Clear();
+            foreach (var component in state.Components)
+            {
+                PackageManager.Device.States[Type.GetType(component.Key)] = component.Value;
+            }
+        }
+
         public static IList<string> Alarms()
         {
             return AlarmManager.Device.Scheduled.Select(x => x.Operation.Intent.Component.Name + " at " + DateTimeOffset.FromUnixTimeMilliseconds(x.TriggerAtMillis).LocalDateTime.ToString("yyyy-MM-dd HH:mm:ss") + ", " + Interval(x.IntervalMillis)).ToList();
@@ -103,6 +167,7 @@ namespace AndroidStandIn
             {
                 AlarmManager.Device.Scheduled.Remove(alarm);
             }
+            Save();
             alarm.Operation.Send();
         }
 
@@ -129,6 +194,7 @@ namespace AndroidStandIn
             AlarmManager.Device.Scheduled.Clear();
             NotificationManager.Device.Posted.Clear();
             PendingIntent.Created.Clear();
+            Save();
             var states = PackageManager.Device.States;
             var receivers = AppTypes.Where(x => typeof(BroadcastReceiver).IsAssignableFrom(x) && (states.TryGetValue(x, out var state)
                 ? state == ComponentEnabledState.Enabled
