@@ -23,10 +23,6 @@ namespace App2_2019
         /// </summary>
         public static void Initialize()
         {
-            // A later App in the same process (the activity made again) keeps the first
-            // subscription, so a reminder is shown once.
-            if (NotificationManager != null)
-                return;
             NotificationManager = DependencyService.Get<INotificationManager>();
             NotificationManager.NotificationReceived += (sender, eventArgs) =>
             {

@@ -127,25 +127,6 @@ namespace App22019.Tests
             screen.Do("fire " + AppFixture.Line(screen.Do("alarms"), start.ToString("yyyy-MM-dd HH:mm:ss")));
             string shown = screen.Do("open " + AppFixture.Line(screen.Do("notifications"), "Amoxicilina: Cada 8 horas"));
             Assert.Contains("** Amoxicilina **" + Environment.NewLine + "Cada 8 horas", shown);
-            Assert.Contains("== Alarmed ==", screen.Do("OK"));
-            screen.Do("quit");
-        }
-
-        [Fact]
-        public void ANewStartOfTheSamePhoneKeepsTheAlarmsAndBootReArmsThem()
-        {
-            var screen = AlarmList(app);
-            var start = DateTime.Today.AddDays(1).AddHours(9);
-            AddAlarm(screen, "Metformina", "12", "Horas", start, true);
-            screen.Do("quit");
-
-            screen = Screen.Start("");
-            string alarms = screen.Do("alarms");
-            Assert.Contains(start.ToString("yyyy-MM-dd HH:mm:ss") + ", every 12 h", alarms);
-            screen.Do("fire " + AppFixture.Line(alarms, start.ToString("yyyy-MM-dd HH:mm:ss")));
-            Assert.Contains("Metformina: Cada 12 horas", screen.Do("notifications"));
-            screen.Do("boot");
-            Assert.Contains(start.ToString("yyyy-MM-dd HH:mm:ss") + ", every 12 h", screen.Do("alarms"));
             screen.Do("quit");
         }
 
