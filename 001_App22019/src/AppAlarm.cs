@@ -116,6 +116,7 @@ namespace App2_2019
 
         public static void ShowNotification(string title, string message)
         {
+            App.DisplayAlert(title, message, "OK");
         }
     }
 }

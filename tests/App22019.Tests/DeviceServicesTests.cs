@@ -119,6 +119,18 @@ namespace App22019.Tests
         }
 
         [Fact]
+        public void OpeningAReminderShowsItInTheApp()
+        {
+            var screen = AlarmList(app);
+            var start = DateTime.Today.AddDays(1).AddHours(8);
+            AddAlarm(screen, "Amoxicilina", "8", "Horas", start, true);
+            screen.Do("fire " + AppFixture.Line(screen.Do("alarms"), start.ToString("yyyy-MM-dd HH:mm:ss")));
+            string shown = screen.Do("open " + AppFixture.Line(screen.Do("notifications"), "Amoxicilina: Cada 8 horas"));
+            Assert.Contains("** Amoxicilina **" + Environment.NewLine + "Cada 8 horas", shown);
+            screen.Do("quit");
+        }
+
+        [Fact]
         public void OpeningAPushOpensItsLinkRunningOrCold()
         {
             var screen = app.Start();
