@@ -141,22 +141,13 @@ namespace App22019.Tests
         }
 
         [Fact]
-        public void AddressSavedFromHomeDeliveryIsListedOnce()
+        public void AddressSavedFromHomeDeliveryIsListedOnceAndWithoutServiceShowsTheServerMessage()
         {
             var screen = app.StartSignedIn();
             string name = "Finca " + new Random().Next(1000, 9999);
             string addresses = AddAddress(screen, Tap(screen, Checkout(screen), "· Delivery"), name);
             Assert.Single(addresses.Split('\n'), l => l.Contains("[Fila] Casa"));
             Assert.Single(addresses.Split('\n'), l => l.Contains(name));
-            screen.Do("quit");
-        }
-
-        [Fact]
-        public void HomeDeliveryToAnAddressWithoutServiceShowsTheServerMessage()
-        {
-            var screen = app.StartSignedIn();
-            string name = "Finca " + new Random().Next(1000, 9999);
-            string addresses = AddAddress(screen, Tap(screen, Checkout(screen), "· Delivery"), name);
             Assert.Contains("No tenemos servicio de entrega en Cienfuegos.", Tap(screen, addresses, name));
             Assert.Contains("== DeliveryPage ==", screen.Do("1"));
             screen.Do("quit");
