@@ -46,13 +46,13 @@ app.MapGet("/products", (HttpRequest r) =>
     if (I(Q(r, "BrandId"), 0) is var brand && brand > 0) found = found.Where(p => p.BrandId == brand);
     if (I(Q(r, "LaboratoryId"), 0) is var laboratory && laboratory > 0) found = found.Where(p => p.LaboratoryId == laboratory);
     if (bool.TryParse(Q(r, "promocion"), out var deal) && deal) found = found.Where(p => p.Deal);
-    if (bool.TryParse(Q(r, "allowSale"), out var sale) && sale) found = found.Where(p => p.Price < p.RetailPrice);
+    if (bool.TryParse(Q(r, "allowSale"), out var sale) && sale) found = found.Where(p => p.OnSale);
     return Store.Page(store.Search(found, Q(r, "Name"), Q(r, "OrderBy")), I(Q(r, "PageNumber"), 1), I(Q(r, "PageSize"), 20)).Select(store.ItemView);
 });
 app.MapGet("/api/ProductsByList/{listName}", (string listName, HttpRequest r) =>
 {
     var ids = store.D.ProductLists.TryGetValue(listName, out var list) ? list : new List<int>();
-    var found = ids.Select(store.Product).Where(p => p != null && (!bool.TryParse(Q(r, "allowSale"), out var sale) || !sale || p.Price < p.RetailPrice));
+    var found = ids.Select(store.Product).Where(p => p != null && (!bool.TryParse(Q(r, "allowSale"), out var sale) || !sale || p.OnSale));
     return Store.Page(store.Search(found, Q(r, "Name"), ""), I(Q(r, "PageNumber"), 1), I(Q(r, "PageSize"), 20)).Select(store.ItemView);
 });
 app.MapGet("/categories", (HttpRequest r) => store.D.Categories.Where(c => Store.Matches(c.Name, Q(r, "Name"))).OrderBy(c => c.Name));

@@ -10,7 +10,7 @@ namespace ApiServer;
 public class Settings { public string CurrentVersion { get; set; } public string UpdateUrl { get; set; } public string WelcomeMessage { get; set; } public string WelcomeMessageHtml { get; set; } public int SalesFromHour { get; set; } public int SalesToHour { get; set; } public string SalesClosedDisclaimer { get; set; } public decimal AmountPerPoint { get; set; } public int StatusStepSeconds { get; set; } public int TrackingRefreshTime { get; set; } public int MaxUnitsPerItem { get; set; } }
 public class Named { public int Id { get; set; } public string Name { get; set; } }
 public class IdName { public string Id { get; set; } public string Name { get; set; } public string StateId { get; set; } public string CityId { get; set; } public bool Delivery { get; set; } public double Latitude { get; set; } public double Longitude { get; set; } }
-public class Product { public int Id { get; set; } public string Name { get; set; } public string Detail { get; set; } public string ImageLink { get; set; } public decimal Price { get; set; } public decimal RetailPrice { get; set; } public decimal TaxRate { get; set; } public int Stock { get; set; } public int CategoryId { get; set; } public int BrandId { get; set; } public int LaboratoryId { get; set; } public bool Deal { get; set; } public bool AllowSale { get; set; } public bool Coverable { get; set; } public string Barcode { get; set; } public string Disclaimer { get; set; } }
+public class Product { public int Id { get; set; } public string Name { get; set; } public string Detail { get; set; } public string ImageLink { get; set; } public decimal Price { get; set; } public decimal RetailPrice { get; set; } public decimal TaxRate { get; set; } public int Stock { get; set; } public int CategoryId { get; set; } public int BrandId { get; set; } public int LaboratoryId { get; set; } public bool Deal { get; set; } public bool AllowSale { get; set; } public bool Coverable { get; set; } public string Barcode { get; set; } public string Disclaimer { get; set; } public bool OnSale => Price < RetailPrice; }
 public class SortOption { public int Id { get; set; } public string Description { get; set; } }
 public class BranchRec { public int Id { get; set; } public string Name { get; set; } public string Address { get; set; } public string Phone { get; set; } public string Image { get; set; } public int OpenHour { get; set; } public int CloseHour { get; set; } public List<int> WorkingDays { get; set; } public double Latitude { get; set; } public double Longitude { get; set; } public bool Pickup { get; set; } public bool ParkingPickup { get; set; } }
 public class Provider { public int Id { get; set; } public string Name { get; set; } public List<string> SpecialtyIds { get; set; } public string CityId { get; set; } public string Address { get; set; } public string PhoneNumber { get; set; } public double Latitude { get; set; } public double Longitude { get; set; } }
@@ -146,9 +146,9 @@ public class Store
     #endregion
 
     #region Catalogue
-    public object ItemView(Product p) => new { p.Id, p.Name, p.Detail, p.ImageLink, p.Price, RetailPrice = p.RetailPrice, p.AllowSale, OnSale = p.Price < p.RetailPrice, Tax = p.TaxRate, Disclaimer = p.Disclaimer ?? "" };
+    public object ItemView(Product p) => new { p.Id, p.Name, p.Detail, p.ImageLink, p.Price, RetailPrice = p.RetailPrice, p.AllowSale, p.OnSale, Tax = p.TaxRate, Disclaimer = p.Disclaimer ?? "" };
 
-    public object DetailView(Product p) => new { ProductId = p.Id, Nombre = p.Name, Producto_Nombre = p.Detail, ThumbnailImage = p.ImageLink, p.Price, p.RetailPrice, p.AllowSale, OnSale = p.Price < p.RetailPrice, p.TaxRate, Disclaimer = p.Disclaimer ?? "", p.Stock };
+    public object DetailView(Product p) => new { ProductId = p.Id, Nombre = p.Name, Producto_Nombre = p.Detail, ThumbnailImage = p.ImageLink, p.Price, p.RetailPrice, p.AllowSale, p.OnSale, p.TaxRate, Disclaimer = p.Disclaimer ?? "", p.Stock };
 
     public IEnumerable<Product> Search(IEnumerable<Product> source, string name, string orderBy)
     {
