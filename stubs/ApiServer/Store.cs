@@ -82,7 +82,7 @@ public class Store
         D.CategoryMenus = new(D.CategoryMenus, StringComparer.OrdinalIgnoreCase);
         foreach (var o in D.Orders)
         {
-            o.Date = DateTime.Now.AddDays(-o.DaysAgo).AddHours(-1);
+            o.Date = (DateTime.Now.AddHours(-1) < DateTime.Today ? DateTime.Today : DateTime.Now.AddHours(-1)).AddDays(-o.DaysAgo);
             o.StatusDate = o.Status == "Procesada" ? DateTime.Now : o.Date;
             o.Lines = o.Lines.Select(l => Product(l.Id) is { } p ? new Line { Id = p.Id, Name = p.Name, Units = l.Units, Price = p.Price, MsrpPrice = p.RetailPrice, Tax = p.TaxRate } : l).ToList();
         }
