@@ -1,4 +1,7 @@
 // Payment cards from the profile page: list, add (with the card tour), verify with the bank's code, delete.
+using App2_2019.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace App22019.Tests
@@ -52,6 +55,16 @@ namespace App22019.Tests
             Assert.Contains("== CreditCardListPage ==", list);
             Assert.Contains("xxxx xxxx xxxx 1111", list);
             Assert.DoesNotContain("4111111111111111", list);
+
+            // Refreshes that come while the list still loads (pull-to-refresh, a delete) are dropped.
+            MainThread.Current.Invoke(() =>
+            {
+                var cards = (CreditCardListViewModel)Application.Current.MainPage.Navigation.NavigationStack.Last().BindingContext;
+                cards.RefreshList();
+                cards.RefreshList();
+                cards.RefreshList();
+            });
+            Assert.Single(screen.Do("").Split('\n'), l => l.Contains("xxxx xxxx xxxx 1111"));
             screen.Do("quit");
         }
 

@@ -109,27 +109,26 @@ namespace App2_2019.ViewModels
         {
             List<CreditCard> creditCards = null;
 
+            if (IsLoading)
+                return;
 
             try
             {
-                if (!IsLoading)
+                IsLoading = true;
+                CreditCards.Clear();
+                creditCards = await CreditCardFactory.GetCreditCardList();
+                foreach (CreditCard card in creditCards)
                 {
-                    IsLoading = true;
-                    CreditCards.Clear();
-                    creditCards = await CreditCardFactory.GetCreditCardList();
-                    foreach (CreditCard card in creditCards)
+                    var creditCardViewModel = new CreditCardViewModel
                     {
-                        var creditCardViewModel = new CreditCardViewModel
-                        {
-                            CardNumber = card.CardNumber,
-                            OwnerName = card.CardHolderName,
-                            CreditCardId = card.Id,
-                            CardType = card.CardTypeId,
-                            CardTypeName = card.CardType,
-                            Status = card.Status
-                        };
-                        CreditCards.Add(creditCardViewModel);
-                    }
+                        CardNumber = card.CardNumber,
+                        OwnerName = card.CardHolderName,
+                        CreditCardId = card.Id,
+                        CardType = card.CardTypeId,
+                        CardTypeName = card.CardType,
+                        Status = card.Status
+                    };
+                    CreditCards.Add(creditCardViewModel);
                 }
             }
             catch (Exception e)
@@ -139,8 +138,8 @@ namespace App2_2019.ViewModels
             
             finally
             {
-                // Runs even after a failed or skipped load; a null result from an exception counts
-                // as empty, so the empty state shows instead of a stale flag.
+                // Runs even after a failed load; a null result from an exception counts as empty,
+                // so the empty state shows instead of a stale flag.
                 IsEmpty = creditCards == null || !creditCards.Any();
                 IsRefreshing = false;
                 IsLoading = false;
