@@ -1,4 +1,7 @@
 // Insurances from the profile page: list, add or edit with the two photos, delete.
+using App2_2019.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace App22019.Tests
@@ -49,6 +52,16 @@ namespace App22019.Tests
             string list = OpenInsurances(screen);
             Assert.Contains("== InsuranceListPage ==", list);
             Assert.Contains("[Fila] 001-1234567-8 · Seguros Salud Plus", list);
+
+            // Refreshes that come while the list still loads (pull-to-refresh, a delete) are dropped.
+            MainThread.Current.Invoke(() =>
+            {
+                var insurances = (InsuranceListViewModel)Application.Current.MainPage.Navigation.NavigationStack.Last().BindingContext;
+                insurances.RefreshList();
+                insurances.RefreshList();
+                insurances.RefreshList();
+            });
+            Assert.Single(screen.Do("").Split('\n'), l => l.Contains("[Fila] 001-1234567-8 · Seguros Salud Plus"));
             screen.Do("quit");
         }
 

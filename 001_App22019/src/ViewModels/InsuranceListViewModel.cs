@@ -43,6 +43,11 @@ namespace App2_2019.ViewModels
         {
             RefreshList();
         }
+
+        private void OnInsuranceSaved(object sender, EventArgs e)
+        {
+            RefreshList();
+        }
         
         /// <summary>
         /// Indica si la lista de acceso del seguro médico esta vacia
@@ -113,12 +118,10 @@ namespace App2_2019.ViewModels
         private async void GoToInsurancePage()
         {
             var viewModel = SelectedItem ?? new InsuranceViewModel();
-            // Subscribes again each time the page opens; the handler keeps this list alive as long
-            // as the view model holds it.
-            viewModel.SaveCommand.OnInsuranceSaved += (object o, EventArgs e) =>
-            {
-                RefreshList();
-            };
+            // Subscribes once per view model, however often its page opens; the handler keeps this
+            // list alive as long as the view model holds it.
+            viewModel.SaveCommand.OnInsuranceSaved -= OnInsuranceSaved;
+            viewModel.SaveCommand.OnInsuranceSaved += OnInsuranceSaved;
             await App.Navigation.PushAsync(new AddInsurancePage { BindingContext = viewModel });
 
             SelectedItem = null;
@@ -129,30 +132,30 @@ namespace App2_2019.ViewModels
         {
             var response = new System.Collections.Generic.List<Models.Insurance>();
 
+            // A refresh that starts while another is running is skipped, and leaves IsLoading and
+            // IsRefreshing to the running one.
+            if (IsLoading)
+                return;
+
             try
             {
-                // A refresh that starts while another is running is skipped; the finally block
-                // still clears IsLoading and IsRefreshing.
-                if (!IsLoading)
-                {
-                    IsLoading = true;
-                    Insurances.Clear();
-                    response = await InsuranceFactory.GetInsuranceList();
+                IsLoading = true;
+                Insurances.Clear();
+                response = await InsuranceFactory.GetInsuranceList();
 
-                    if (response != null && response.Any())
+                if (response != null && response.Any())
+                {
+                    foreach (var item in response)
                     {
-                        foreach (var item in response)
+                        Insurances.Add(new InsuranceViewModel(item.InsuranceId)
                         {
-                            Insurances.Add(new InsuranceViewModel(item.InsuranceId)
-                            {
-                                InsurerId = item.InsuranceId,
-                                InsurerName = item.InsuranceName,
-                                DocumentImage = item.IdentityImageLink,
-                                DocumentNumber = item.IdentityNumber,
-                                InsuranceCardImage = item.CarnetImageLink,
-                                Membership = item.InsuranceNumber
-                            }); ;
-                        }
+                            InsurerId = item.InsuranceId,
+                            InsurerName = item.InsuranceName,
+                            DocumentImage = item.IdentityImageLink,
+                            DocumentNumber = item.IdentityNumber,
+                            InsuranceCardImage = item.CarnetImageLink,
+                            Membership = item.InsuranceNumber
+                        }); ;
                     }
                 }
             }
@@ -162,8 +165,7 @@ namespace App2_2019.ViewModels
             }
             finally
             {
-                // After a failure or a skipped run, response is still the empty list, so the empty
-                // state shows.
+                // After a failure, response is still the empty list, so the empty state shows.
                 IsEmpty = response == null || !response.Any();
                 IsRefreshing = false;
                 IsLoading = false;
