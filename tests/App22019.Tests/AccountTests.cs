@@ -1,6 +1,9 @@
 // Account jobs run through the host's screen: sign in, Facebook sign-in, register, forgot and change password, edit profile, sign out.
 using System.Net.Http.Json;
 using AndroidHost;
+using App2_2019.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace App22019.Tests
@@ -160,6 +163,16 @@ namespace App22019.Tests
             edit = Tap(screen, profile, "Editar Perfil");
             Assert.Contains("Nombres: Pablo", edit);
             Assert.Contains("Teléfono: (809) 555-9999", edit);
+
+            // Taps while the save runs save once and go back one page.
+            MainThread.Current.Invoke(() =>
+            {
+                var save = ((UserProfileViewModel)Application.Current.MainPage.Navigation.NavigationStack.Last().BindingContext).SaveCommand;
+                save.Execute(null);
+                save.Execute(null);
+                save.Execute(null);
+            });
+            Assert.Contains("== ProfilePage ==", screen.Do(""));
             screen.Do("quit");
         }
 

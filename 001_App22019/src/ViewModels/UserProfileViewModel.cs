@@ -138,11 +138,11 @@ namespace App2_2019.ViewModels
         /// </summary>
         public async void UpdateUser()
         {
+            if (IsLoading)
+                return;
+
             try
             {
-                if (IsLoading)
-                    return;
-
                 IsLoading = true;
 
                 // A failed check returns early, but the finally block still clears IsLoading so
@@ -205,11 +205,11 @@ namespace App2_2019.ViewModels
         /// </summary>
         public async void GetUserInfo()
         {
+            if (IsLoading)
+                return;
+
             try
             {
-                if (IsLoading)
-                    return;
-
                 IsLoading = true;
 
                 User user = await AccountFactory.GetUserInfo();
@@ -257,7 +257,7 @@ namespace App2_2019.ViewModels
         }
 
         /// <summary>
-        /// Puts a dash before the characters at index 3 and 11. For example, 11 digits
+        /// Puts a dash before the characters at index 3 and 10. For example, 11 digits
         /// "00112345678" become "001-1234567-8", which is 13 characters long, the length the
         /// validation expects. Null or blank input gives an empty string.
         /// </summary>
@@ -269,7 +269,7 @@ namespace App2_2019.ViewModels
             string text = "";
             for (int i = 0; i < document_id.Length; i++)
             {
-                if (i == 3 || i == 11)
+                if (i == 3 || i == 10)
                     text += "-";
                 text += document_id[i].ToString();
             }
