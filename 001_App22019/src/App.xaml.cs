@@ -190,9 +190,9 @@ namespace App2_2019
         {
             SetupInfo accessInfo = new SetupInfo();
 
-            // On iOS the login data is read from a file and on other platforms from SecureStorage.
-            // SaveSetupInfo writes SecureStorage only on Android and the file otherwise.
-            if (Device.RuntimePlatform == "iOS")
+            // On Android the login data is read from SecureStorage and on other platforms from the
+            // file, as SaveSetupInfo writes it.
+            if (Device.RuntimePlatform != "Android")
             {
                 if (File.Exists(AccessInfoFile))
                 {
@@ -308,14 +308,14 @@ namespace App2_2019
         /// </summary>
         internal static async void Logout(bool requiresConfirmation = true)
         {
+            //
+            // Ya se esta cerrando la sesion?
+            //
+            if (LogingOut)
+                return;
+
             try
             {
-                //
-                // Ya se esta cerrando la sesion?
-                //
-                if (LogingOut)
-                    return;
-
                 LogingOut = true;
 
                 bool confirm = true;
