@@ -31,13 +31,14 @@ namespace App2_2019.Services
 
             // GetResponseAsync throws WebException on 4xx and 5xx, so the status check below only
             // tells apart success codes other than 200.
-            var response = (HttpWebResponse)await request.GetResponseAsync();
-
-            if(response.StatusCode == HttpStatusCode.OK)
+            using (var response = (HttpWebResponse)await request.GetResponseAsync())
+            using (var reader = new StreamReader(response.GetResponseStream()))
             {
-                // Neither the reader nor the response is disposed.
-                var listjson = await new StreamReader(response.GetResponseStream()).ReadToEndAsync();
-                result = JsonConvert.DeserializeObject<List<CreditCard>>(listjson);
+                if(response.StatusCode == HttpStatusCode.OK)
+                {
+                    var listjson = await reader.ReadToEndAsync();
+                    result = JsonConvert.DeserializeObject<List<CreditCard>>(listjson);
+                }
             }
 
             return result;
@@ -54,12 +55,14 @@ namespace App2_2019.Services
             request.Headers.Add("Authorization", "Bearer " + accessToken);
             request.Accept = "application/json";
 
-            var response = (HttpWebResponse)await request.GetResponseAsync();
-
-            if (response.StatusCode == HttpStatusCode.OK)
+            using (var response = (HttpWebResponse)await request.GetResponseAsync())
+            using (var reader = new StreamReader(response.GetResponseStream()))
             {
-                var listjson = await new StreamReader(response.GetResponseStream()).ReadToEndAsync();
-                result = JsonConvert.DeserializeObject<List<PaymentMethod>>(listjson);
+                if (response.StatusCode == HttpStatusCode.OK)
+                {
+                    var listjson = await reader.ReadToEndAsync();
+                    result = JsonConvert.DeserializeObject<List<PaymentMethod>>(listjson);
+                }
             }
 
             return result;
@@ -118,14 +121,9 @@ namespace App2_2019.Services
 
         internal static async Task<bool> DeleteCreditCard(string creditCardId)
         {
-            // Setting these defaults on the shared client changes every later request made through
-            // it. The Accept entry is added again on every delete.
-            Client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", App.Instance.AccessToken);
-            Client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-
             var request = new HttpRequestMessage(HttpMethod.Delete, "api/v2/creditCards/" + creditCardId);
-            // The same bearer token is also added on the request itself, so the message carries
-            // the Authorization value twice.
+            // Both headers go on this request alone; the shared client's defaults stay unchanged.
+            request.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             request.Headers.Add("Authorization", "Bearer " + App.Instance.AccessToken);
 
             var response = await Client.SendAsync(request);
