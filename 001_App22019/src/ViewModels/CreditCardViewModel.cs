@@ -104,6 +104,7 @@ namespace App2_2019.ViewModels
                 CardTypeName = value.Name;
                 OnPropertyChanged(nameof(SelectedCardType));
                 OnPropertyChanged(nameof(Placeholder));
+                OnPropertyChanged(nameof(CvvPlaceholder));
             }
         }
         public int? ExpirationMonth { get; set; }

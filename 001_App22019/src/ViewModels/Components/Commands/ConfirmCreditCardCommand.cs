@@ -47,10 +47,14 @@ namespace App2_2019.ViewModels.Components.Commands
                     catch (WebException ex)
                     {
                         // A 401 replaces the whole main page with LoginPage instead of pushing a
-                        // modal. Other WebException statuses end here with no message.
+                        // modal. Other WebException statuses get the connection alert.
                         if((ex.Response as HttpWebResponse)?.StatusCode==HttpStatusCode.Unauthorized)
                         {
                             App.Instance.MainPage = new Views.LoginPage();
+                        }
+                        else
+                        {
+                            await App.HandleConnectionException(ex);
                         }
                     }
                     catch (Exception ex)
