@@ -114,21 +114,24 @@ namespace App2_2019.ViewModels
 
             try
             {
-                IsLoading = true;
-                CreditCards.Clear();
-                creditCards = await CreditCardFactory.GetCreditCardList();
-                foreach (CreditCard card in creditCards)
+                if (!IsLoading)
                 {
-                    var creditCardViewModel = new CreditCardViewModel
+                    IsLoading = true;
+                    CreditCards.Clear();
+                    creditCards = await CreditCardFactory.GetCreditCardList();
+                    foreach (CreditCard card in creditCards)
                     {
-                        CardNumber = card.CardNumber,
-                        OwnerName = card.CardHolderName,
-                        CreditCardId = card.Id,
-                        CardType = card.CardTypeId,
-                        CardTypeName = card.CardType,
-                        Status = card.Status
-                    };
-                    CreditCards.Add(creditCardViewModel);
+                        var creditCardViewModel = new CreditCardViewModel
+                        {
+                            CardNumber = card.CardNumber,
+                            OwnerName = card.CardHolderName,
+                            CreditCardId = card.Id,
+                            CardType = card.CardTypeId,
+                            CardTypeName = card.CardType,
+                            Status = card.Status
+                        };
+                        CreditCards.Add(creditCardViewModel);
+                    }
                 }
             }
             catch (Exception e)

@@ -139,23 +139,26 @@ namespace App2_2019.ViewModels
 
             try
             {
-                IsLoading = true;
-                Insurances.Clear();
-                response = await InsuranceFactory.GetInsuranceList();
-
-                if (response != null && response.Any())
+                if (!IsLoading)
                 {
-                    foreach (var item in response)
+                    IsLoading = true;
+                    Insurances.Clear();
+                    response = await InsuranceFactory.GetInsuranceList();
+
+                    if (response != null && response.Any())
                     {
-                        Insurances.Add(new InsuranceViewModel(item.InsuranceId)
+                        foreach (var item in response)
                         {
-                            InsurerId = item.InsuranceId,
-                            InsurerName = item.InsuranceName,
-                            DocumentImage = item.IdentityImageLink,
-                            DocumentNumber = item.IdentityNumber,
-                            InsuranceCardImage = item.CarnetImageLink,
-                            Membership = item.InsuranceNumber
-                        }); ;
+                            Insurances.Add(new InsuranceViewModel(item.InsuranceId)
+                            {
+                                InsurerId = item.InsuranceId,
+                                InsurerName = item.InsuranceName,
+                                DocumentImage = item.IdentityImageLink,
+                                DocumentNumber = item.IdentityNumber,
+                                InsuranceCardImage = item.CarnetImageLink,
+                                Membership = item.InsuranceNumber
+                            }); ;
+                        }
                     }
                 }
             }
