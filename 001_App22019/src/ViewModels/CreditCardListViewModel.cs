@@ -109,6 +109,8 @@ namespace App2_2019.ViewModels
         {
             List<CreditCard> creditCards = null;
 
+            if (IsLoading)
+                return;
 
             try
             {
@@ -139,8 +141,8 @@ namespace App2_2019.ViewModels
             
             finally
             {
-                // Runs even after a failed or skipped load; a null result from an exception counts
-                // as empty, so the empty state shows instead of a stale flag.
+                // Runs even after a failed load; a null result from an exception counts as empty,
+                // so the empty state shows instead of a stale flag.
                 IsEmpty = creditCards == null || !creditCards.Any();
                 IsRefreshing = false;
                 IsLoading = false;
