@@ -19,6 +19,13 @@ namespace App22019.Tests
         {
             Environment.SetEnvironmentVariable("TZ", zone);
             TimeZoneInfo.ClearCachedData();
+            Connection(true);
+        }
+
+        /// <summary>The phone loses (false) or gets back (true) its connection to the web API.</summary>
+        private void Connection(bool on)
+        {
+            Environment.SetEnvironmentVariable("APP_API_URL", on ? app.ApiUrl : "http://127.0.0.1:1/");
         }
 
         private static string Tap(Screen screen, string shown, string text)
@@ -123,7 +130,7 @@ namespace App22019.Tests
         }
 
         [Fact]
-        public void HomeDeliveryOffersToEditAnIncompleteAddressAndFillsTheDeliveryRow()
+        public void HomeDeliveryOffersToEditAnIncompleteAddressAddsAnEmptyOneAndFillsTheDeliveryRow()
         {
             var screen = app.StartSignedIn();
             string addresses = Tap(screen, Checkout(screen), "· Delivery");
@@ -133,6 +140,9 @@ namespace App22019.Tests
             string form = screen.Do("Editar");
             Assert.Contains("== CreateAddressPage ==", form);
             Assert.Contains("Calle: Av. Winston Churchill", form);
+            form = Tap(screen, screen.Do("back"), "plus_iconx64");
+            Assert.Contains("== CreateAddressPage ==", form);
+            Assert.DoesNotContain("Winston Churchill", form);
 
             string checkout = Tap(screen, screen.Do("back"), "Casa");
             Assert.Contains("== CheckoutPage ==", checkout);
@@ -150,6 +160,18 @@ namespace App22019.Tests
             Assert.Single(addresses.Split('\n'), l => l.Contains(name));
             Assert.Contains("No tenemos servicio de entrega en Cienfuegos.", Tap(screen, addresses, name));
             Assert.Contains("== DeliveryPage ==", screen.Do("1"));
+            screen.Do("quit");
+        }
+
+        [Fact]
+        public void HomeDeliveryChecksTheNextAddressAfterALostConnection()
+        {
+            var screen = app.StartSignedIn();
+            string addresses = Tap(screen, Checkout(screen), "· Delivery");
+            Connection(false);
+            Assert.Contains("** Error **", Tap(screen, addresses, "Casa"));
+            Connection(true);
+            Assert.Contains("La dirección seleccionada tiene datos incompletos.", Tap(screen, screen.Do("OK"), "Oficina"));
             screen.Do("quit");
         }
 

@@ -70,7 +70,7 @@ namespace App2_2019.ViewModels
         {
             Title = StartupResources.AddressListPageTitle;
             RefreshCommand = new Command(() => LoadAddresses());
-            AddItemCommand = new Command<AddressViewModel>((_) => GoToAddressPage(SelectedAddress));
+            AddItemCommand = new Command<AddressViewModel>((_) => GoToAddressPage(null));
             IsRefreshing = true;
         }
 
@@ -228,6 +228,7 @@ namespace App2_2019.ViewModels
             }
             catch (Exception ex)
             {
+                IsLoading = false;
                 App.Instance.HandleException(ex);
                 return false;
             }
