@@ -1,5 +1,8 @@
 // Checkout: from the cart's "Continuar" through delivery or pickup, payment and insurance to a placed order.
 using AndroidHost;
+using App2_2019.ViewModels;
+using App2_2019.Views;
+using Xamarin.Forms;
 using Xunit;
 
 namespace App22019.Tests
@@ -248,6 +251,43 @@ namespace App22019.Tests
             checkout = ChoosePayment(screen, checkout, "Efectivo");
             Assert.Contains("Total 37.00", Tap(screen, checkout, "[Toque] Procesar Orden"));
             Assert.Contains("Total a pagar: RD$37.00.", screen.Do("40"));
+            screen.Do("quit");
+            File.Delete(photo);
+        }
+
+        [Fact]
+        public void InsuranceListLoadsOnRefreshAfterALostConnection()
+        {
+            var screen = app.StartSignedIn();
+            string checkout = Checkout(screen);
+            Connection(false);
+            Assert.Contains("No se pudo conectar con el servidor.", Tap(screen, checkout, "Seguro Médico"));
+            Connection(true);
+            Assert.Contains("Seguros Salud Plus", Tap(screen, screen.Do("OK"), "[Actualizar]"));
+            screen.Do("quit");
+        }
+
+        [Fact]
+        public void InsuranceOpenedTwiceIsAppliedOnceAndCanBeAppliedAgain()
+        {
+            string photo = Path.Combine(Path.GetTempPath(), "receta-" + Guid.NewGuid().ToString("N") + ".png");
+            File.WriteAllBytes(photo, new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+            var screen = app.StartSignedIn();
+            string checkout = Checkout(screen);
+            Tap(screen, checkout, "Seguro Médico");
+            string insurance = Tap(screen, screen.Do("back"), "Seguro Médico");
+            var viewModel = (CheckoutPageViewModel)Application.Current.MainPage.Navigation.NavigationStack.First(p => p is CheckoutPage).BindingContext;
+            int selected = 0;
+            viewModel.Insurance.OnInsuranceSelected += (o, e) => selected++;
+
+            Tap(screen, insurance, "Seleccionar imagen");
+            screen.Do("Galería de Imágenes");
+            insurance = screen.Do("photo " + photo);
+            checkout = Tap(screen, Tap(screen, insurance, "Seguros Salud Plus"), "Aplicar");
+            Assert.Equal(1, selected);
+            checkout = Tap(screen, Tap(screen, checkout, "Seguro Médico"), "Aplicar");
+            Assert.Contains("Seguro Médico · Seguros Salud Plus", checkout);
+            Assert.Equal(2, selected);
             screen.Do("quit");
             File.Delete(photo);
         }

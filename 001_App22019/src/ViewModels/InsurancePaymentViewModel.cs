@@ -48,8 +48,8 @@ namespace App2_2019.ViewModels
             // LoadInsurances runs only while IsRefreshing is true, so starting true lets the first
             // pull or command load the list.
             IsRefreshing = true;
-            // Fire-and-forget: the constructor returns before the percentage arrives, and a
-            // non-numeric reply throws inside the async void method.
+            // Fire-and-forget: the constructor returns before the percentage arrives; a failed
+            // request or a non-numeric reply shows the connection alert and leaves it at 0.
             GetCoveragePercent();
         }
 
@@ -177,8 +177,8 @@ namespace App2_2019.ViewModels
         }
 
         /// <summary>
-        /// Unlike the list view model, there is no try/catch here, so a failed request leaves
-        /// IsLoading true and blocks later loads.
+        /// Like the list view model, a failed request shows the connection alert and clears both
+        /// flags, so a pull to refresh loads again.
         /// </summary>
         public async void LoadInsurances()
         {
@@ -191,28 +191,38 @@ namespace App2_2019.ViewModels
                 return;
             }
 
-            IsLoading = true;
-            var response = await InsuranceFactory.GetInsuranceList();
-
-            Insurances.Clear();
-            // A null response throws here; an empty one shows the empty state.
-            foreach (var item in response)
+            try
             {
-                Insurances.Add(new InsuranceViewModel()
+                IsLoading = true;
+                var response = await InsuranceFactory.GetInsuranceList();
+
+                Insurances.Clear();
+                // A null response throws here; an empty one shows the empty state.
+                foreach (var item in response)
                 {
-                    InsurerId = item.InsuranceId,
-                    InsurerName = item.InsuranceName,
-                    DocumentImage = item.IdentityImageLink,
-                    DocumentNumber = item.IdentityNumber,
-                    InsuranceCardImage = item.CarnetImageLink,
-                    Membership = item.InsuranceNumber
+                    Insurances.Add(new InsuranceViewModel()
+                    {
+                        InsurerId = item.InsuranceId,
+                        InsurerName = item.InsuranceName,
+                        DocumentImage = item.IdentityImageLink,
+                        DocumentNumber = item.IdentityNumber,
+                        InsuranceCardImage = item.CarnetImageLink,
+                        Membership = item.InsuranceNumber
 
-                }); ;
+                    }); ;
+                }
+
+                IsEmpty = !response.Any();
             }
-
-            IsEmpty = !response.Any();
-            IsLoading = false;
-            IsRefreshing = false;
+            catch (Exception ex)
+            {
+                await App.HandleConnectionException(ex);
+            }
+            finally
+            {
+                IsLoading = false;
+                IsRefreshing = false;
+            }
         }
         public async void GoToInsurancePage()
         {
@@ -244,14 +254,13 @@ namespace App2_2019.ViewModels
             {
 
                 DisplayValidationMessage();
-                // IsRunning is reset only on validation failure; after success it stays true until
-                // another caller clears it, and the button stays disabled.
                 IsRunning = false;
                 return;
             }
             // Invoke throws if no one subscribed, and the sender passed is null, with the view
             // model given as the event argument.
             OnInsuranceApplied.Invoke(null, this);
+            IsRunning = false;
         }
 
         private async Task<bool> IsValid()
@@ -274,7 +283,14 @@ namespace App2_2019.ViewModels
 
         public async void GetCoveragePercent()
         {
-            CoveragePercent = int.Parse(await InsuranceFactory.GetCoveragePercent());
+            try
+            {
+                CoveragePercent = int.Parse(await InsuranceFactory.GetCoveragePercent());
+            }
+            catch (Exception e)
+            {
+                await App.HandleConnectionException(e);
+            }
         }
     }
 }

@@ -54,8 +54,9 @@ namespace App2_2019.ViewModels.Components.Checkout
 
         public async void GoToInsurancePage()
         {
-            // Subscribes again on every tap, so repeated taps make SetPropertyValue run once per
-            // subscription when insurance is applied.
+            // Subscribes on every tap, dropping the earlier subscription first, so SetPropertyValue
+            // runs once per apply however often the row is tapped.
+            this.Value.OnInsuranceApplied -= SetPropertyValue;
             this.Value.OnInsuranceApplied += SetPropertyValue;
             if (!App.Navigation.NavigationStack.Any(x => x.GetType() == typeof(Views.InsurancePaymentPage)))
             {
