@@ -1,6 +1,7 @@
 // Checkout: from the cart's "Continuar" through delivery or pickup, payment and insurance to a placed order.
 using AndroidHost;
 using App2_2019.ViewModels;
+using App2_2019.ViewModels.LookupModals;
 using App2_2019.Views;
 using Xamarin.Forms;
 using Xunit;
@@ -55,11 +56,11 @@ namespace App22019.Tests
         }
 
         /// <summary>
-        /// The phone's clock is set to 09:xx, so that the day's later pickup slots are open whenever the test runs.
+        /// The phone's clock is set to hour:xx, e.g. 09:xx so that the day's later pickup slots are open whenever the test runs.
         /// </summary>
-        private static void MorningClock()
+        private static void Clock(int hour = 9)
         {
-            int offset = (9 - DateTime.UtcNow.Hour + 24) % 24;
+            int offset = (hour - DateTime.UtcNow.Hour + 24) % 24;
             offset = offset > 12 ? offset - 24 : offset;
             Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (offset > 0 ? "-" : "+") + Math.Abs(offset));
             TimeZoneInfo.ClearCachedData();
@@ -68,7 +69,7 @@ namespace App22019.Tests
         /// <summary>On the pickup page: branch Naco, the 9 PM slot and the cell phone; back on the checkout.</summary>
         private static string ChoosePickup(Screen screen, string pickup)
         {
-            MorningClock();
+            Clock();
             pickup = Tap(screen, pickup, "Sucursal Naco");
             pickup = Tap(screen, Tap(screen, pickup, "hora de recogida"), "09:00 PM - 10:00 PM");
             pickup = screen.Do("pick " + AppFixture.Line(pickup, "número de contacto") + " 8295551234");
@@ -183,9 +184,24 @@ namespace App22019.Tests
         {
             var screen = app.StartSignedIn();
             string pickup = Tap(screen, Tap(screen, Checkout(screen), "· Pickup"), "Sucursal Naco");
-            MorningClock();
+            Clock();
             pickup = Tap(screen, Tap(screen, pickup, "hora de recogida"), "10:00 PM - 11:00 PM");
             Assert.Contains("hora de recogida...: 10:00 PM - 11:00 PM", pickup);
+            screen.Do("quit");
+        }
+
+        [Fact]
+        public void PickupTimeAfterElevenAtNightOffersNoSlotOfTheDay()
+        {
+            var screen = app.StartSignedIn();
+            string pickup = Tap(screen, Tap(screen, Checkout(screen), "· Pickup"), "Sucursal Naco");
+            Clock(23);
+            string picker = Tap(screen, Tap(screen, pickup, "hora de recogida"), "09:00 PM - 10:00 PM");
+            Assert.Contains("DateTimePickerModalPage (modal)", picker);
+            // The list clears its selection.
+            var viewModel = (DateTimePickerViewModel)Application.Current.MainPage.Navigation.ModalStack.Last().BindingContext;
+            Device.InvokeOnMainThreadAsync(() => viewModel.SelectedTimePickerItem = null).Wait();
+            Assert.Contains("DateTimePickerModalPage (modal)", screen.Show());
             screen.Do("quit");
         }
 

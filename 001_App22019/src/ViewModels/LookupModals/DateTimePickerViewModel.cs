@@ -44,13 +44,13 @@ namespace App2_2019.ViewModels.LookupModals
             get => selectedTimePickerItem;
             set
             {
-                // A disabled item clears the selection and does not raise OnItemSelected. The
-                // handler is called without a null check, so something must subscribe before a
+                // A disabled or null item clears the selection and does not raise OnItemSelected.
+                // The handler is called without a null check, so something must subscribe before a
                 // choice is made.
-                selectedTimePickerItem = value.IsEnabled ? value : null;
+                selectedTimePickerItem = value?.IsEnabled == true ? value : null;
                 OnPropertyChanged(nameof(SelectedTimePickerItem));
 
-                if (value.IsEnabled)
+                if (value?.IsEnabled == true)
                     OnItemSelected(this, value);
             }
         }
@@ -63,7 +63,8 @@ namespace App2_2019.ViewModels.LookupModals
             TimeSpan maxTime;
 
             // If the current time is past the hour, it is rounded up to the next hour. For
-            // example, 10:15 is treated as 11:15, which puts the earliest enabled slot at 12:00.
+            // example, 10:15 is treated as 11:15, which puts the earliest enabled slot at 12:00;
+            // 23:15 is treated as 00:15 of the next day, which enables no slot of today.
             var now = DateTime.Now;
             if (now.Minute > 0)
                 now = now.AddHours(1);
@@ -89,7 +90,7 @@ namespace App2_2019.ViewModels.LookupModals
                 {
                     Value = ts + new TimeSpan(1, 0, 0),
                     Text = string.Format("{0:hh:mm tt} - {1:hh:mm tt}", dt, dt + new TimeSpan(1, 0, 0)),
-                    IsEnabled = ts.Hours >= minTime.Hours && ts.Hours > now.TimeOfDay.Hours && ts.Hours < maxTime.Hours
+                    IsEnabled = ts.Hours >= minTime.Hours && ts > now - DateTime.Today && ts.Hours < maxTime.Hours
                 });
             }
 
