@@ -88,7 +88,7 @@ namespace App2_2019.Services
 
             // When latitude or longitude is null the interpolation leaves the value empty, giving
             // "latitude=&longitude=".
-            var url = $"/PickupBranches?latitude={latitude}&longitude={longitude}";
+            var url = FormattableString.Invariant($"/PickupBranches?latitude={latitude}&longitude={longitude}");
 
             if (!string.IsNullOrEmpty(searchText))
             {

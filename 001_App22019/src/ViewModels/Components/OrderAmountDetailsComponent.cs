@@ -143,18 +143,18 @@ namespace App2_2019.ViewModels.Components
         }
 
         /// <summary>
-        /// async void; the shared IsSaving flag keeps it from overlapping an order submission and
-        /// is always reset in finally.
+        /// async void; the shared IsSaving flag keeps it from overlapping an order submission, and
+        /// once this call has set it, it is always reset in finally.
         /// </summary>
         public async void GetCheckoutStatus()
         {
+            if (Checkout.SubmitOrder.IsSaving)
+            {
+                return;
+            }
+
             try
             {
-                if (Checkout.SubmitOrder.IsSaving)
-                {
-                    return;
-                }
-
                 Checkout.SubmitOrder.IsSaving = true;
 
                 var status = await ShoppingFactory.GetCheckoutStatus();

@@ -11,7 +11,7 @@ namespace App2_2019.ViewModels.LookupModals
     /// Picker for all states. The first load starts in the constructor without awaiting, so States
     /// fills later.
     /// </summary>
-    public class StatesLookupViewModel
+    public class StatesLookupViewModel : System.ComponentModel.INotifyPropertyChanged
     {
         public StatesLookupViewModel()
         {

@@ -24,6 +24,7 @@ namespace App2_2019.ViewModels.Components.Commands {
 			set {
 				isSaving = value;
 				OnPropertyChanged("IsSaving");
+				CanExecuteChanged?.Invoke(this, EventArgs.Empty);
 			}
 		}
 
