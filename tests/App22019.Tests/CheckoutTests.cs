@@ -1,5 +1,9 @@
 // Checkout: from the cart's "Continuar" through delivery or pickup, payment and insurance to a placed order.
 using AndroidHost;
+using App2_2019.ViewModels;
+using App2_2019.ViewModels.LookupModals;
+using App2_2019.Views;
+using Xamarin.Forms;
 using Xunit;
 
 namespace App22019.Tests
@@ -19,6 +23,13 @@ namespace App22019.Tests
         {
             Environment.SetEnvironmentVariable("TZ", zone);
             TimeZoneInfo.ClearCachedData();
+            Connection(true);
+        }
+
+        /// <summary>The phone loses (false) or gets back (true) its connection to the web API.</summary>
+        private void Connection(bool on)
+        {
+            Environment.SetEnvironmentVariable("APP_API_URL", on ? app.ApiUrl : "http://127.0.0.1:1/");
         }
 
         private static string Tap(Screen screen, string shown, string text)
@@ -45,11 +56,11 @@ namespace App22019.Tests
         }
 
         /// <summary>
-        /// The phone's clock is set to 09:xx, so that the day's later pickup slots are open whenever the test runs.
+        /// The phone's clock is set to hour:xx, e.g. 09:xx so that the day's later pickup slots are open whenever the test runs.
         /// </summary>
-        private static void MorningClock()
+        private static void Clock(int hour = 9)
         {
-            int offset = (9 - DateTime.UtcNow.Hour + 24) % 24;
+            int offset = (hour - DateTime.UtcNow.Hour + 24) % 24;
             offset = offset > 12 ? offset - 24 : offset;
             Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (offset > 0 ? "-" : "+") + Math.Abs(offset));
             TimeZoneInfo.ClearCachedData();
@@ -58,7 +69,7 @@ namespace App22019.Tests
         /// <summary>On the pickup page: branch Naco, the 9 PM slot and the cell phone; back on the checkout.</summary>
         private static string ChoosePickup(Screen screen, string pickup)
         {
-            MorningClock();
+            Clock();
             pickup = Tap(screen, pickup, "Sucursal Naco");
             pickup = Tap(screen, Tap(screen, pickup, "hora de recogida"), "09:00 PM - 10:00 PM");
             pickup = screen.Do("pick " + AppFixture.Line(pickup, "número de contacto") + " 8295551234");
@@ -123,7 +134,7 @@ namespace App22019.Tests
         }
 
         [Fact]
-        public void HomeDeliveryOffersToEditAnIncompleteAddressAndFillsTheDeliveryRow()
+        public void HomeDeliveryOffersToEditAnIncompleteAddressAddsAnEmptyOneAndFillsTheDeliveryRow()
         {
             var screen = app.StartSignedIn();
             string addresses = Tap(screen, Checkout(screen), "· Delivery");
@@ -133,6 +144,9 @@ namespace App22019.Tests
             string form = screen.Do("Editar");
             Assert.Contains("== CreateAddressPage ==", form);
             Assert.Contains("Calle: Av. Winston Churchill", form);
+            form = Tap(screen, screen.Do("back"), "plus_iconx64");
+            Assert.Contains("== CreateAddressPage ==", form);
+            Assert.DoesNotContain("Winston Churchill", form);
 
             string checkout = Tap(screen, screen.Do("back"), "Casa");
             Assert.Contains("== CheckoutPage ==", checkout);
@@ -154,13 +168,40 @@ namespace App22019.Tests
         }
 
         [Fact]
+        public void HomeDeliveryChecksTheNextAddressAfterALostConnection()
+        {
+            var screen = app.StartSignedIn();
+            string addresses = Tap(screen, Checkout(screen), "· Delivery");
+            Connection(false);
+            Assert.Contains("** Error **", Tap(screen, addresses, "Casa"));
+            Connection(true);
+            Assert.Contains("La dirección seleccionada tiene datos incompletos.", Tap(screen, screen.Do("OK"), "Oficina"));
+            screen.Do("quit");
+        }
+
+        [Fact]
         public void PickupTimeOffersTheChosenBranchHours()
         {
             var screen = app.StartSignedIn();
             string pickup = Tap(screen, Tap(screen, Checkout(screen), "· Pickup"), "Sucursal Naco");
-            MorningClock();
+            Clock();
             pickup = Tap(screen, Tap(screen, pickup, "hora de recogida"), "10:00 PM - 11:00 PM");
             Assert.Contains("hora de recogida...: 10:00 PM - 11:00 PM", pickup);
+            screen.Do("quit");
+        }
+
+        [Fact]
+        public void PickupTimeAfterElevenAtNightOffersNoSlotOfTheDay()
+        {
+            var screen = app.StartSignedIn();
+            string pickup = Tap(screen, Tap(screen, Checkout(screen), "· Pickup"), "Sucursal Naco");
+            Clock(23);
+            string picker = Tap(screen, Tap(screen, pickup, "hora de recogida"), "09:00 PM - 10:00 PM");
+            Assert.Contains("DateTimePickerModalPage (modal)", picker);
+            // The list clears its selection.
+            var viewModel = (DateTimePickerViewModel)Application.Current.MainPage.Navigation.ModalStack.Last().BindingContext;
+            Device.InvokeOnMainThreadAsync(() => viewModel.SelectedTimePickerItem = null).Wait();
+            Assert.Contains("DateTimePickerModalPage (modal)", screen.Show());
             screen.Do("quit");
         }
 
@@ -226,6 +267,43 @@ namespace App22019.Tests
             checkout = ChoosePayment(screen, checkout, "Efectivo");
             Assert.Contains("Total 37.00", Tap(screen, checkout, "[Toque] Procesar Orden"));
             Assert.Contains("Total a pagar: RD$37.00.", screen.Do("40"));
+            screen.Do("quit");
+            File.Delete(photo);
+        }
+
+        [Fact]
+        public void InsuranceListLoadsOnRefreshAfterALostConnection()
+        {
+            var screen = app.StartSignedIn();
+            string checkout = Checkout(screen);
+            Connection(false);
+            Assert.Contains("No se pudo conectar con el servidor.", Tap(screen, checkout, "Seguro Médico"));
+            Connection(true);
+            Assert.Contains("Seguros Salud Plus", Tap(screen, screen.Do("OK"), "[Actualizar]"));
+            screen.Do("quit");
+        }
+
+        [Fact]
+        public void InsuranceOpenedTwiceIsAppliedOnceAndCanBeAppliedAgain()
+        {
+            string photo = Path.Combine(Path.GetTempPath(), "receta-" + Guid.NewGuid().ToString("N") + ".png");
+            File.WriteAllBytes(photo, new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+            var screen = app.StartSignedIn();
+            string checkout = Checkout(screen);
+            Tap(screen, checkout, "Seguro Médico");
+            string insurance = Tap(screen, screen.Do("back"), "Seguro Médico");
+            var viewModel = (CheckoutPageViewModel)Application.Current.MainPage.Navigation.NavigationStack.First(p => p is CheckoutPage).BindingContext;
+            int selected = 0;
+            viewModel.Insurance.OnInsuranceSelected += (o, e) => selected++;
+
+            Tap(screen, insurance, "Seleccionar imagen");
+            screen.Do("Galería de Imágenes");
+            insurance = screen.Do("photo " + photo);
+            checkout = Tap(screen, Tap(screen, insurance, "Seguros Salud Plus"), "Aplicar");
+            Assert.Equal(1, selected);
+            checkout = Tap(screen, Tap(screen, checkout, "Seguro Médico"), "Aplicar");
+            Assert.Contains("Seguro Médico · Seguros Salud Plus", checkout);
+            Assert.Equal(2, selected);
             screen.Do("quit");
             File.Delete(photo);
         }
