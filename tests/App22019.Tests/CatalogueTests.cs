@@ -1,7 +1,10 @@
 // Catalogue and cart jobs (C1–C8, K1–K3) run through the host's screen on the web API replacement.
+using System.ComponentModel;
 using System.Net.Http;
 using AndroidHost;
+using App2_2019.ViewModels.Components;
 using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
 using Xunit;
 
 namespace App22019.Tests
@@ -64,6 +67,39 @@ namespace App22019.Tests
             string more = Tap(screen, store, "ver más");
             Assert.Equal(22, Rows(more));
             Assert.Contains("Algodón 100 g", more);
+            screen.Do("quit");
+        }
+
+        /// <summary>Runs the first action on the app's thread and the second once the list starts loading.</summary>
+        private static void WhileLoading(FeaturedItemListComponent store, Action load, Action then)
+        {
+            PropertyChangedEventHandler started = null;
+            started = (s, e) =>
+            {
+                if (e.PropertyName == "IsLoading" && store.IsLoading)
+                {
+                    store.PropertyChanged -= started;
+                    then();
+                }
+            };
+            store.PropertyChanged += started;
+            Device.BeginInvokeOnMainThread(load);
+        }
+
+        [Fact]
+        public void AScrollOrRefreshWhileTheListLoadsKeepsItsPages()
+        {
+            var (screen, _) = OpenStore();
+            var list = Application.Current.MainPage.Navigation.NavigationStack.Last().Descendants().OfType<CollectionView>().First();
+            var store = (FeaturedItemListComponent)list.BindingContext;
+
+            // A scroll to the end while a refresh loads: the refresh shows page 1 alone.
+            WhileLoading(store, () => store.RefreshCommand.Execute(null), list.SendRemainingItemsThresholdReached);
+            Assert.Equal(20, Rows(screen.Do("")));
+
+            // A refresh while page 2 loads: page 2 is added to page 1.
+            WhileLoading(store, list.SendRemainingItemsThresholdReached, () => store.RefreshCommand.Execute(null));
+            Assert.Equal(22, Rows(screen.Do("")));
             screen.Do("quit");
         }
 

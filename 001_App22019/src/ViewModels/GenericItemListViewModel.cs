@@ -208,7 +208,10 @@ namespace App2_2019.ViewModels
         private async void RefreshItems()
         {
             // Search and refresh both restart at page 1, which clears the list once the new
-            // results arrive.
+            // results arrive. While a load runs they are dropped before PageNumber changes, so
+            // that load still lands on its own page.
+            if (IsLoading)
+                return;
             PageNumber = 1;
             await GetItems();
         }
@@ -280,7 +283,8 @@ namespace App2_2019.ViewModels
                 var pageNumber = (Products.Count / PageSize) + 1;
                 // Repeated appear events for the same page do not send the request again. A short
                 // last page gives the same number as before, so the end of the list stops paging.
-                if (PageNumber != pageNumber)
+                // While a load runs PageNumber is kept, so a later scroll asks for the page.
+                if (PageNumber != pageNumber && !IsLoading)
                 {
                     PageNumber = pageNumber;
                     await GetItems();

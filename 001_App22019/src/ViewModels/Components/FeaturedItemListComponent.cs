@@ -264,6 +264,10 @@ namespace App2_2019.ViewModels.Components
 
 		private async void RefreshItems()
 		{
+			// While a load runs the refresh is dropped before PageNumber changes, so that load
+			// still lands on its own page.
+			if (IsLoading)
+			{ return; }
 			PageNumber = 1;
 			await GetItems();
 		}
@@ -366,9 +370,9 @@ namespace App2_2019.ViewModels.Components
 			{
 				// With 20 products loaded this gives page 2, and with 40 it gives page 3. With 25
 				// it still gives page 2, so a short last page requests nothing more once page 2 is
-				// set.
+				// set. While a load runs PageNumber is kept, so a later scroll asks for the page.
 				int page = (Products.Count / PageSize) + 1;
-				if (PageNumber != page)
+				if (PageNumber != page && !IsLoading)
 				{
 					PageNumber = page;
 					await GetItems();
