@@ -131,6 +131,12 @@ namespace App2_2019.ViewModels
                     IsLoading = true;
 
                     var product = await GetProductById(SelectedItem.ItemId);
+                    // A failed fetch opens no page; the row is released so it can be tapped again.
+                    if (product == null)
+                    {
+                        SelectedItem = null;
+                        return;
+                    }
                     var productDetailPage = new ProductDetailPage(product);
                     await App.Navigation.PushAsync(productDetailPage);
 
@@ -152,9 +158,8 @@ namespace App2_2019.ViewModels
 
         private async Task<ProductViewModel> GetProductById(int itemId)
         {
-            var product = new ProductViewModel();
-            // If the fetch fails, the error is reported and an empty ProductViewModel is still
-            // returned, so the detail page opens with blank data.
+            ProductViewModel product = null;
+            // If the fetch fails, the error is reported and null is returned.
             try
             {
                 var itemDetail = await ProductFactory.GetItemById(itemId);
@@ -231,7 +236,7 @@ namespace App2_2019.ViewModels
                 var items = new System.Collections.Generic.List<Models.Item>();
 
                 // Each fetch cancels the token from the previous one. A cancelled fetch is
-                // swallowed below and leaves IsLoading as it was.
+                // swallowed below.
                 var ct = GetCancellationToken();
                 
                 items = await ProductFactory.GetProductsByList(ct, ListName, PageNumber, PageSize, SearchText);
@@ -244,9 +249,13 @@ namespace App2_2019.ViewModels
                 IsEmpty = Products == null || !Products.Any();
                 IsLoading = false;
             }
-            catch (OperationCanceledException) {}
+            catch (OperationCanceledException)
+            {
+                IsLoading = false;
+            }
             catch (Exception ex)
             {
+                IsLoading = false;
                 App.Instance.HandleException(ex);
             }
         }

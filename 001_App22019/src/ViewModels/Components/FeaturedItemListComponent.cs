@@ -174,6 +174,12 @@ namespace App2_2019.ViewModels.Components
 				{
 					IsLoading = true;
 					ProductViewModel fullSelectedItem = await GetProductById(SelectedItem.ItemId);
+					// A failed fetch opens no page; the row is released so it can be tapped again.
+					if (fullSelectedItem == null)
+					{
+						SelectedItem = null;
+						return;
+					}
 					fullSelectedItem.Id = SelectedItem.ItemId;
 					ProductDetailPage productDetailPage = new ProductDetailPage(fullSelectedItem);
 
@@ -196,7 +202,8 @@ namespace App2_2019.ViewModels.Components
 
 		private async Task<ProductViewModel> GetProductById(int itemId)
 		{
-			ProductViewModel product = new ProductViewModel();
+			// The failure is reported here and null is returned.
+			ProductViewModel product = null;
 			try
 			{
 				ItemDetail itemDetail = await ProductFactory.GetItemById(itemId);
