@@ -10,7 +10,7 @@ namespace App2_2019.ViewModels.Components
 {
     public class OrderByFilterComponent : PagePropertyBaseComponent
     {
-        public List<OrderByOptionModel> OrderOptions;
+        public List<OrderByOptionModel> OrderOptions = new List<OrderByOptionModel>();
         string propertyValue;
 
         public OrderByFilterComponent()
@@ -55,7 +55,8 @@ namespace App2_2019.ViewModels.Components
 
             var options = new List<string>();
 
-            // OrderOptions stays null until the options load, so opening before then fails.
+            // OrderOptions stays empty until the options load, so opening before then offers
+            // only Cancelar.
             for (int i = 0; i < OrderOptions.Count(); i++)
             {
                 options.Add(OrderOptions[i].Description);
@@ -83,12 +84,19 @@ namespace App2_2019.ViewModels.Components
         /// </summary>
         public async void GetOrderOptions()
         {
-            var options = await ProductFactory.GetOrderByOptions();
-
-            if (options.Any())
+            try
             {
-                OrderOptions = options;
-                SetDefaultValueOption();
+                var options = await ProductFactory.GetOrderByOptions();
+
+                if (options.Any())
+                {
+                    OrderOptions = options;
+                    SetDefaultValueOption();
+                }
+            }
+            catch (Exception e)
+            {
+                await App.HandleConnectionException(e);
             }
         }
 
