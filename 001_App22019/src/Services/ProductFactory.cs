@@ -22,7 +22,7 @@ namespace App2_2019.Services
         /// </summary>
         internal async static Task<List<Item>> GetItems(int pageNumber, int pageSize, string searchText = "", string categoryId = "", string brandId = "", string laboratoryId = "", string orderBy = "", bool? isDeal = null, bool? allowSale = null)
         {
-            var uri = $"/products?PageNumber={pageNumber}&PageSize={pageSize}&Name={searchText}";
+            var uri = $"/products?PageNumber={pageNumber}&PageSize={pageSize}&Name={Uri.EscapeDataString(searchText ?? "")}";
 
             if (!string.IsNullOrWhiteSpace(categoryId))
             {
@@ -67,7 +67,7 @@ namespace App2_2019.Services
 
         internal async static Task<List<ProductCategory>> GetCategories(string name = "")
         {
-            var uri = $"/categories?Name={name}";
+            var uri = $"/categories?Name={Uri.EscapeDataString(name ?? "")}";
 
             var response = await Client.GetAsync(uri);
 
@@ -112,7 +112,7 @@ namespace App2_2019.Services
         /// </summary>
         internal async static Task<Tuple<List<ProductBrand>, string>> GetBrands(string name = "", string nextPageUrl = "")
         {
-            var uri = $"/brands?Name={name}";
+            var uri = $"/brands?Name={Uri.EscapeDataString(name ?? "")}";
 
             if (!string.IsNullOrWhiteSpace(nextPageUrl))
             {
@@ -241,7 +241,7 @@ namespace App2_2019.Services
         {
             cancellationToken.ThrowIfCancellationRequested();
 
-            var uri = $"api/ProductsByList/{listName}?PageNumber={pageNumber}&PageSize={pageSize}&Name={searchText}&allowSale=true";
+            var uri = $"api/ProductsByList/{Uri.EscapeDataString(listName)}?PageNumber={pageNumber}&PageSize={pageSize}&Name={Uri.EscapeDataString(searchText ?? "")}&allowSale=true";
 
             cancellationToken.ThrowIfCancellationRequested();
 

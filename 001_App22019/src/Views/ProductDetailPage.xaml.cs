@@ -119,9 +119,10 @@ namespace App2_2019.Views
                 viewModel.Tax = (decimal)product.TaxRate;
                 viewModel.Disclaimer = product.Disclaimer;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                await App.HandleConnectionException(e);
+                // LoadItem reports it and leaves IsLoaded false, so the next appearance fetches again.
+                throw;
             }
         }
 

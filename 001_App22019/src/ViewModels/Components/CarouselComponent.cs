@@ -10,6 +10,7 @@ namespace App2_2019.ViewModels.Components
     public class CarouselComponent : NotifyPropertyChanged, Interfaces.IPageComponent
     {
         private int position;
+        private bool timerStarted;
 
         /// <summary>
         /// Home receives the loading flag and any exception from LoadImages and the timer.
@@ -53,8 +54,9 @@ namespace App2_2019.ViewModels.Components
                 {
                     Images.Add(image);
                 }
-                // With no images, no timer starts, so Position stays unchanged.
-                if (images.Any())
+                // With no images, no timer starts, so Position stays unchanged. A later load keeps
+                // the timer already running.
+                if (images.Any() && !timerStarted)
                 {
                     StartCarouselTimer();
                 }
@@ -69,8 +71,7 @@ namespace App2_2019.ViewModels.Components
         }
 
         /// <summary>
-        /// Each call starts one more timer that never stops, so calling LoadImages twice advances
-        /// the slides twice as fast.
+        /// Starts the one timer that advances the slides; it never stops.
         /// </summary>
         public async void StartCarouselTimer()
         {
@@ -91,6 +92,7 @@ namespace App2_2019.ViewModels.Components
                     // Returning true keeps the timer running for as long as the app runs.
                     return true;
                 });
+                timerStarted = true;
             }
             catch (Exception e)
             {
