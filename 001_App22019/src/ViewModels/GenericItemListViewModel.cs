@@ -131,6 +131,12 @@ namespace App2_2019.ViewModels
                     IsLoading = true;
 
                     var product = await GetProductById(SelectedItem.ItemId);
+                    // A failed fetch opens no page; the row is released so it can be tapped again.
+                    if (product == null)
+                    {
+                        SelectedItem = null;
+                        return;
+                    }
                     var productDetailPage = new ProductDetailPage(product);
                     await App.Navigation.PushAsync(productDetailPage);
 
@@ -152,9 +158,8 @@ namespace App2_2019.ViewModels
 
         private async Task<ProductViewModel> GetProductById(int itemId)
         {
-            var product = new ProductViewModel();
-            // If the fetch fails, the error is reported and an empty ProductViewModel is still
-            // returned, so the detail page opens with blank data.
+            ProductViewModel product = null;
+            // If the fetch fails, the error is reported and null is returned.
             try
             {
                 var itemDetail = await ProductFactory.GetItemById(itemId);
@@ -208,7 +213,10 @@ namespace App2_2019.ViewModels
         private async void RefreshItems()
         {
             // Search and refresh both restart at page 1, which clears the list once the new
-            // results arrive.
+            // results arrive. While a load runs they are dropped before PageNumber changes, so
+            // that load still lands on its own page.
+            if (IsLoading)
+                return;
             PageNumber = 1;
             await GetItems();
         }
@@ -228,7 +236,7 @@ namespace App2_2019.ViewModels
                 var items = new System.Collections.Generic.List<Models.Item>();
 
                 // Each fetch cancels the token from the previous one. A cancelled fetch is
-                // swallowed below and leaves IsLoading as it was.
+                // swallowed below.
                 var ct = GetCancellationToken();
                 
                 items = await ProductFactory.GetProductsByList(ct, ListName, PageNumber, PageSize, SearchText);
@@ -241,9 +249,13 @@ namespace App2_2019.ViewModels
                 IsEmpty = Products == null || !Products.Any();
                 IsLoading = false;
             }
-            catch (OperationCanceledException) {}
+            catch (OperationCanceledException)
+            {
+                IsLoading = false;
+            }
             catch (Exception ex)
             {
+                IsLoading = false;
                 App.Instance.HandleException(ex);
             }
         }
@@ -280,7 +292,8 @@ namespace App2_2019.ViewModels
                 var pageNumber = (Products.Count / PageSize) + 1;
                 // Repeated appear events for the same page do not send the request again. A short
                 // last page gives the same number as before, so the end of the list stops paging.
-                if (PageNumber != pageNumber)
+                // While a load runs PageNumber is kept, so a later scroll asks for the page.
+                if (PageNumber != pageNumber && !IsLoading)
                 {
                     PageNumber = pageNumber;
                     await GetItems();

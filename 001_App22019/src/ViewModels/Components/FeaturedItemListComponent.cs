@@ -174,6 +174,12 @@ namespace App2_2019.ViewModels.Components
 				{
 					IsLoading = true;
 					ProductViewModel fullSelectedItem = await GetProductById(SelectedItem.ItemId);
+					// A failed fetch opens no page; the row is released so it can be tapped again.
+					if (fullSelectedItem == null)
+					{
+						SelectedItem = null;
+						return;
+					}
 					fullSelectedItem.Id = SelectedItem.ItemId;
 					ProductDetailPage productDetailPage = new ProductDetailPage(fullSelectedItem);
 
@@ -196,7 +202,8 @@ namespace App2_2019.ViewModels.Components
 
 		private async Task<ProductViewModel> GetProductById(int itemId)
 		{
-			ProductViewModel product = new ProductViewModel();
+			// The failure is reported here and null is returned.
+			ProductViewModel product = null;
 			try
 			{
 				ItemDetail itemDetail = await ProductFactory.GetItemById(itemId);
@@ -264,6 +271,10 @@ namespace App2_2019.ViewModels.Components
 
 		private async void RefreshItems()
 		{
+			// While a load runs the refresh is dropped before PageNumber changes, so that load
+			// still lands on its own page.
+			if (IsLoading)
+			{ return; }
 			PageNumber = 1;
 			await GetItems();
 		}
@@ -366,9 +377,9 @@ namespace App2_2019.ViewModels.Components
 			{
 				// With 20 products loaded this gives page 2, and with 40 it gives page 3. With 25
 				// it still gives page 2, so a short last page requests nothing more once page 2 is
-				// set.
+				// set. While a load runs PageNumber is kept, so a later scroll asks for the page.
 				int page = (Products.Count / PageSize) + 1;
-				if (PageNumber != page)
+				if (PageNumber != page && !IsLoading)
 				{
 					PageNumber = page;
 					await GetItems();
