@@ -21,6 +21,14 @@ app.Use(async (ctx, next) =>
     await gate.WaitAsync();
     try { await next(); } finally { gate.Release(); }
 });
+// A lost connection for tests: POST /test/down?path=/brands drops every request under that path; an empty path ends it.
+var down = "";
+app.Use(async (ctx, next) =>
+{
+    if (down != "" && ctx.Request.Path.StartsWithSegments(down)) ctx.Abort();
+    else await next();
+});
+app.MapPost("/test/down", (HttpRequest r) => down = Q(r, "path"));
 app.UseRouting();
 
 UserRec Me(HttpRequest r) => store.UserByToken(r.Headers.Authorization);

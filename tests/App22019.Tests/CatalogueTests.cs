@@ -106,6 +106,56 @@ namespace App22019.Tests
             screen.Do("quit");
         }
 
+        /// <summary>Opens the brands of the filter page: five a page, seven in all.</summary>
+        private (Screen Screen, string Brands) OpenBrands()
+        {
+            var (screen, store) = OpenStore();
+            string filters = Tap(screen, store, "Buscar producto", 2);
+            return (screen, Tap(screen, filters, "Marcas"));
+        }
+
+        [Fact]
+        public void BrandsStopAtTheLastPageAndStartAgainWhenTheSearchIsCleared()
+        {
+            var (screen, brands) = OpenBrands();
+            Assert.Equal(6, Rows(brands));
+            brands = Tap(screen, brands, "ver más");
+            Assert.Equal(8, Rows(brands));
+            Assert.Equal(8, Rows(Tap(screen, brands, "ver más")));
+
+            // "a" has two pages too; clearing it lists the first page of all brands.
+            string found = screen.Do("type " + AppFixture.Line(brands, "Buscar marcas") + " a");
+            string cleared = screen.Do("type " + AppFixture.Line(found, "Buscar marcas"));
+            Assert.Equal(6, Rows(cleared));
+            Assert.Equal(8, Rows(Tap(screen, cleared, "ver más")));
+            screen.Do("quit");
+        }
+
+        [Fact]
+        public void BrandsLoadAgainAfterALostConnection()
+        {
+            var (screen, brands) = OpenBrands();
+            using var client = new HttpClient();
+            client.PostAsync(app.ApiUrl + "test/down?path=/brands", null).Wait();
+            string lost;
+            try
+            {
+                lost = screen.Do("type " + AppFixture.Line(brands, "Buscar marcas") + " vit");
+            }
+            finally
+            {
+                client.PostAsync(app.ApiUrl + "test/down?path=", null).Wait();
+            }
+            Assert.Contains("Error de conexión", lost);
+
+            brands = screen.Do("OK");
+            string found = Tap(screen, brands, "[Actualizar]");
+            Assert.Equal(2, Rows(found));
+            Assert.Contains("Vitalis", found);
+            Assert.DoesNotContain("Cargando", found);
+            screen.Do("quit");
+        }
+
         [Fact]
         public void OnSaleSwitchListsOnlyDiscountedProducts()
         {

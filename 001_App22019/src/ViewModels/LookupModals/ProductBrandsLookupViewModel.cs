@@ -39,7 +39,7 @@ namespace App2_2019.ViewModels.LookupModals
 
                 // Clearing the search text reloads the list straight away.
                 if (string.IsNullOrWhiteSpace(value))
-                    GetProductBrands();
+                    Search();
             }
         }
 
@@ -93,10 +93,10 @@ namespace App2_2019.ViewModels.LookupModals
         /// </summary>
         async void GetProductBrands()
         {
+            if (IsLoading)
+                return;
             try
             {
-                if (IsLoading)
-                    return;
                 IsLoading = true;
 
                 if (string.IsNullOrWhiteSpace(NextPageUrl))
@@ -117,19 +117,24 @@ namespace App2_2019.ViewModels.LookupModals
                     brandList.ForEach(x => Brands.Add(x));
                 }
 
-                // IsLoading is reset only on success. After an exception it stays true, and every
-                // later load returns early.
                 NextPageUrl = result.Item2;
-                IsLoading = false;
-                IsRefreshing = false;
             }
             catch (Exception e)
             {
                 await App.HandleConnectionException(e);                
             }
+            finally
+            {
+                IsLoading = false;
+                IsRefreshing = false;
+            }
         }
 
-        public void GoToNextPage() => GetProductBrands();
+        public void GoToNextPage()
+        {
+            if (!string.IsNullOrWhiteSpace(NextPageUrl))
+                GetProductBrands();
+        }
 
         public static ProductBrand GetDefaultBrand()
         {
