@@ -20,9 +20,10 @@ namespace App2_2019
     {
         
         /// <summary>
-        /// Read once when the type is first used, so a later login does not change it.
+        /// The cart's user: read from the app's user on each start (Initialize) and set again at
+        /// sign-in.
         /// </summary>
-        public static string UserId = App.Instance.UserInfo.UserId;
+        public static string UserId;
         public static Guid ShoppingCartId { get; set; }
 
         public static DateTime LastUpdatedTime { get; set; }
@@ -40,6 +41,7 @@ namespace App2_2019
             try
             {
                 CartItems = new List<CartItem>();
+                UserId = App.Instance.UserInfo.UserId;
                 if (File.Exists(AppConstants.CartInfoFile))
                 {
                     var cart = JsonConvert.DeserializeObject<Cart>(File.ReadAllText(AppConstants.CartInfoFile));
@@ -205,7 +207,7 @@ namespace App2_2019
 
         /// <summary>
         /// Saves locally right away but waits 30 seconds before sending; overlapping calls each
-        /// send their own update afterwards.
+        /// send their own update afterwards, unless the cart was removed meanwhile.
         /// </summary>
         public static async void UpdateCartDelayed()
         {
@@ -214,8 +216,10 @@ namespace App2_2019
                 LastUpdatedTime = DateTime.Now;
                 Status = 1;
                 UpdateFile();
+                var shoppingCartId = ShoppingCartId;
                 await Task.Delay((int)new TimeSpan(0, 0, 30).TotalMilliseconds);
-                UpdateCart();
+                if (ShoppingCartId == shoppingCartId)
+                    UpdateCart();
 
             }
             catch (Exception e)

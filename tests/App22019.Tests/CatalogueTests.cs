@@ -244,6 +244,22 @@ namespace App22019.Tests
         }
 
         [Fact]
+        public void ACartStartedAfterSigningOutIsNotSavedUnderTheFormerUser()
+        {
+            var screen = app.StartSignedIn("jose.diaz@example.com");
+            Tap(screen, Tap(screen, screen.Show(), "user_x64"), "logout_iconx64");
+            screen.Do("Aceptar");
+            screen.Do("quit");
+
+            // The app starts again on the same phone, with nobody signed in.
+            screen = Screen.Start("");
+            string store = Tap(screen, screen.Do("1"), "[Toque] Comprar");
+            AddFromStore(screen, store, "Protector solar");
+            Assert.Equal(JTokenType.Null, CartFile()["UserId"].Type);
+            screen.Do("quit");
+        }
+
+        [Fact]
         public void PriceScannerOpensTheProductAndAnUnknownCodeShowsItsMessage()
         {
             var (screen, scanner) = OpenTile("Lector de precios");
