@@ -87,6 +87,7 @@ namespace App2_2019.ViewModels
             OnPropertyChanged(nameof(TaxAmount));
             OnPropertyChanged(nameof(Discount));
             OnPropertyChanged(nameof(Subtotal));
+            OnPropertyChanged(nameof(DisplaySubtotal));
             OnPropertyChanged(nameof(Total));
             OnPropertyChanged(nameof(Message));
             OnPropertyChanged(nameof(Validated));
