@@ -95,13 +95,14 @@ namespace App2_2019.ViewModels.LookupModals
 
                     categories.ForEach(x => Categories.Add(x));
                 }
-
-                IsLoading = false;
             }
             catch (Exception e)
             {
-                // On failure IsLoading is left true.
                 App.Instance.HandleException(e);
+            }
+            finally
+            {
+                IsLoading = false;
             }
         }
 
