@@ -164,6 +164,7 @@ namespace App2_2019.ViewModels.Components
                     {
                         // A 404 from the lookup is reported as an item-not-found error.
                         App.Instance.HandleException(new Exception("Artículo no encontrado"));
+                        return;
                     }
 
                     // Handle Unauthorized
@@ -175,6 +176,7 @@ namespace App2_2019.ViewModels.Components
                         return;
                     }
 
+                    App.Instance.HandleException(webEx);
                 } else
                 {
                     App.Instance.HandleException(webEx);
