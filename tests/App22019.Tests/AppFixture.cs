@@ -97,6 +97,13 @@ namespace App22019.Tests
             }
         }
 
+        /// <summary>The web API replacement drops every request under the path, as a lost connection does; an empty path ends it.</summary>
+        public void Down(string path)
+        {
+            using var client = new HttpClient();
+            client.PostAsync(ApiUrl + "test/down?path=" + path, null).Wait();
+        }
+
         /// <summary>Waits for the next line the web API replacement prints that holds the text (e.g. a code it sends).</summary>
         public Func<string> ServerLine(string text)
         {

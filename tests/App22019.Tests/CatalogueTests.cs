@@ -171,8 +171,7 @@ namespace App22019.Tests
         public void BrandsLoadAgainAfterALostConnection()
         {
             var (screen, brands) = OpenBrands();
-            using var client = new HttpClient();
-            client.PostAsync(app.ApiUrl + "test/down?path=/brands", null).Wait();
+            app.Down("/brands");
             string lost;
             try
             {
@@ -180,7 +179,7 @@ namespace App22019.Tests
             }
             finally
             {
-                client.PostAsync(app.ApiUrl + "test/down?path=", null).Wait();
+                app.Down("");
             }
             Assert.Contains("Error de conexión", lost);
 

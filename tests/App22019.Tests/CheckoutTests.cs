@@ -23,13 +23,7 @@ namespace App22019.Tests
         {
             Environment.SetEnvironmentVariable("TZ", zone);
             TimeZoneInfo.ClearCachedData();
-            Connection(true);
-        }
-
-        /// <summary>The phone loses (false) or gets back (true) its connection to the web API.</summary>
-        private void Connection(bool on)
-        {
-            Environment.SetEnvironmentVariable("APP_API_URL", on ? app.ApiUrl : "http://127.0.0.1:1/");
+            app.Down("");
         }
 
         private static string Tap(Screen screen, string shown, string text)
@@ -172,9 +166,9 @@ namespace App22019.Tests
         {
             var screen = app.StartSignedIn();
             string addresses = Tap(screen, Checkout(screen), "· Delivery");
-            Connection(false);
+            app.Down("/api/orders/validate");
             Assert.Contains("** Error **", Tap(screen, addresses, "Casa"));
-            Connection(true);
+            app.Down("");
             Assert.Contains("La dirección seleccionada tiene datos incompletos.", Tap(screen, screen.Do("OK"), "Oficina"));
             screen.Do("quit");
         }
@@ -276,9 +270,9 @@ namespace App22019.Tests
         {
             var screen = app.StartSignedIn();
             string checkout = Checkout(screen);
-            Connection(false);
+            app.Down("/account/ars");
             Assert.Contains("No se pudo conectar con el servidor.", Tap(screen, checkout, "Seguro Médico"));
-            Connection(true);
+            app.Down("");
             Assert.Contains("Seguros Salud Plus", Tap(screen, screen.Do("OK"), "[Actualizar]"));
             screen.Do("quit");
         }
