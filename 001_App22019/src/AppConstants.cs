@@ -13,7 +13,7 @@ namespace App2_2019
         public static string DebugTag { get; set; } = "Telbelor App Notify";
         public static string NotificationHubName {get { return "TelbelorAppNotificationHub"; } }
         public static string ListenConnectionString { get { return "Endpoint=sb://notifications.servicebus.example/;SharedAccessKeyName=DefaultListenSharedAccessSignature;SharedAccessKey=<listen-shared-access-key>"; } }
-        public static string HubAccessSignature { get { return "Endpoint=sb://notifications.servicebus.example/;SharedAccessKeyName=DefaultFullSharedAccessSignature;SharedAccessKey=<full-shared-access-key>"; } }
+        public static string HubAccessSignature { get { return ListenConnectionString; } }
         public static string HubRegistrationInfoFile { get => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "HubRegistrationInfo2.txt"); }
         public static string CartInfoFile { get => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "CartInfo.txt"); }
 
