@@ -138,14 +138,12 @@ namespace App2_2019.Services
             try
             {
                 var jsonContent = JsonConvert.SerializeObject(contact);
-                // This adds to the shared client's default Accept headers, so each call adds one
-                // more entry that stays on every later request.
-                Client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
                 // The help request is posted to the shipping-address route with the serialized
                 // ContactHelp as its body.
                 var request = new HttpRequestMessage(HttpMethod.Post, "/api/ShippingAddress");
                 request.Headers.Add("Authorization", "Bearer " + Token);
+                request.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
                 request.Content = new StringContent(jsonContent, Encoding.UTF8, "application/json");
 
