@@ -181,5 +181,21 @@ namespace App22019.Tests
             Assert.Contains("Analytics: view_cart {currency=DOP, items=", printed);
             screen.Do("quit");
         }
+
+        [Fact]
+        public void PlacedOrderReachesAnalyticsWithItsValueAndPaymentType()
+        {
+            var screen = app.StartSignedIn();
+            string product = screen.Do("tap " + AppFixture.Line(screen.Do("tap " + AppFixture.Line(screen.Show(), "Comprar")), "Ibuprofeno"));
+            string cart = screen.Do("tap " + AppFixture.Line(screen.Do("tap " + AppFixture.Line(product, "Agregar")), "cart_x64"));
+            string checkout = screen.Do("tap " + AppFixture.Line(screen.Do("tap " + AppFixture.Line(cart, "Continuar")), "Omitir"));
+            checkout = screen.Do("tap " + AppFixture.Line(screen.Do("tap " + AppFixture.Line(checkout, "· Delivery")), "Casa"));
+            checkout = screen.Do("tap " + AppFixture.Line(screen.Do("tap " + AppFixture.Line(checkout, "Método de Pago")), "Efectivo"));
+            screen.Do("tap " + AppFixture.Line(checkout, "[Toque] Procesar Orden"));
+            string printed = Printed(() => screen.Do("500"), out string confirmation);
+            Assert.Contains("OrderConfirmationPage (modal)", confirmation);
+            Assert.Matches(@"Analytics: purchase \{currency=DOP, payment_type=1, tax=[\d.]+, value=[\d.]+, items=", printed);
+            screen.Do("quit");
+        }
     }
 }

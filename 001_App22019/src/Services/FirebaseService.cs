@@ -136,7 +136,7 @@ namespace App2_2019.Services
 
 
         /// <summary>
-        /// Logs under the event name "remove_from_cart" with an "item_list_name" parameter; item
+        /// Logs under the event name "select_item" with an "item_list_name" parameter; item
         /// must not be null.
         /// </summary>
         public static void LogListItemSelected(Item item)
@@ -146,7 +146,7 @@ namespace App2_2019.Services
                 {"item_list_name", item.Name ?? "" }
             };
 
-            service?.LogEvent("remove_from_cart", Parameters);
+            service?.LogEvent("select_item", Parameters);
         }
 
         /// <summary>
@@ -179,16 +179,17 @@ namespace App2_2019.Services
         }
 
         /// <summary>
-        /// The "shipping" parameter carries the payment method number, and value is not sent; item
-        /// names come from OrderItem.Name rather than Description.
+        /// The "payment_type" parameter carries the payment method number; item names come from
+        /// OrderItem.Name rather than Description.
         /// </summary>
         public static void LogPurchase(List<OrderItem> items, int paymentMethod, decimal tax, decimal value)
         {
             Parameters = new Dictionary<string, string>
             {
                 {"currency", Currency ?? "" },
-                {"shipping", string.Format("{0}",paymentMethod)},
-                {"tax", string.Format("{0}",tax)}
+                {"payment_type", string.Format("{0}",paymentMethod)},
+                {"tax", string.Format("{0}",tax)},
+                {"value", string.Format("{0}",value)}
 
             };
 
