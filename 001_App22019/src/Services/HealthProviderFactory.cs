@@ -24,18 +24,18 @@ namespace App2_2019.Services
 
         /// <summary>
         /// Empty filter arguments still appear in the query string as empty values, e.g.
-        /// "SpecialtyId=&amp;CityId=&amp;Name=". Values are concatenated without URL encoding, so
-        /// spaces or '&amp;' in searchText change the query.
+        /// "SpecialtyId=&amp;CityId=&amp;Name=". searchText is URL-encoded, so spaces or '&amp;' in
+        /// it stay part of the name.
         /// </summary>
         internal async static Task<ApiResponseData<List<HealthProvider>>> GetHealthProviders(HealthProviderType type, string specialtyId = "", string cityId = "", string searchText = "")
         {
-            var uri = "/Doctors/DoctorInfo?SpecialtyId=" + specialtyId + "&CityId=" + cityId + "&Name=" + searchText;
+            var uri = "/Doctors/DoctorInfo?SpecialtyId=" + specialtyId + "&CityId=" + cityId + "&Name=" + HttpUtility.UrlEncode(searchText);
 
             // Hospitals use the clinics endpoint with the same query parameters; every other type
             // goes to the doctors endpoint.
             if (type == HealthProviderType.Hospital)
             {
-                uri = "/Clinicas/ClinicasInfo?SpecialtyId=" + specialtyId + "&CityId=" + cityId + "&Name=" + searchText;
+                uri = "/Clinicas/ClinicasInfo?SpecialtyId=" + specialtyId + "&CityId=" + cityId + "&Name=" + HttpUtility.UrlEncode(searchText);
             }
 
             var response = await Client.GetAsync(uri);

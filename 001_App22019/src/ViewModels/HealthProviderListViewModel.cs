@@ -223,8 +223,8 @@ namespace App2_2019.ViewModels
             }
             catch (Exception ex)
             {
-                // An exception here skips the flag resets, so IsLoading stays true and later
-                // searches are ignored.
+                IsLoading = false;
+                IsRefreshing = false;
                 App.Instance.HandleException(ex);
             }
         }
