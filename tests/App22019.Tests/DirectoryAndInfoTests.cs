@@ -66,6 +66,27 @@ namespace App22019.Tests
         }
 
         [Fact]
+        public void H1_SearchRunsAgainAfterOneFailedOnTheNetwork()
+        {
+            var screen = StartHome(out string home);
+            string filter = Tap(screen, home, "Directorio Medico");
+            string error;
+            Environment.SetEnvironmentVariable("APP_API_URL", "http://127.0.0.1:1/");
+            try
+            {
+                error = Tap(screen, filter, "VER RESULTADOS");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("APP_API_URL", app.ApiUrl);
+            }
+            Assert.Contains("** Error **", error);
+            screen.Do("1");
+            Assert.Contains("[Fila] Dra. Laura Méndez", Tap(screen, filter, "VER RESULTADOS"));
+            screen.Do("quit");
+        }
+
+        [Fact]
         public void H2_ProviderPhoneOpensDialerAndAddressOpensMap()
         {
             var screen = StartHome(out string home);
@@ -130,6 +151,17 @@ namespace App22019.Tests
             string sent = Tap(screen, contact, "Enviar");
             Assert.Contains("** Listo! **", sent);
             Assert.Contains("== AboutUsPage ==", screen.Do("1"));
+            screen.Do("quit");
+        }
+
+        [Fact]
+        public void HomeMenuLeavesOutAnOptionItCannotBuildAndShowsTheRest()
+        {
+            var screen = StartHome(out string home);
+            // The server also lists "Mis compras" (PurchaseHistoryCommand, no constructor for menu parameters).
+            Assert.DoesNotContain("Mis compras", home);
+            Assert.Contains("[Toque] Ayudamed", home);
+            Assert.Contains("[Toque] Belleza", home);
             screen.Do("quit");
         }
 

@@ -71,8 +71,9 @@ namespace App2_2019.ViewModels.Components
             {
                 //If the command exists, is valid to add to the options.
                 var commandType = componentsAssembly.GetType("App2_2019.ViewModels.Components." + menuOption.Command);
-                // A command name that matches no type drops that option without an error.
-                if (commandType != null)
+                // A command name that matches no type, or a type with no constructor that takes the
+                // option's parameter list, drops that option without an error.
+                if (commandType != null && commandType.GetConstructor(new[] { menuOption.Parameters.GetType() }) != null)
                 {
                     var parameters = menuOption.Parameters;
                     // Adds to the server's own parameter list, so each command gets Navigation
@@ -99,8 +100,6 @@ namespace App2_2019.ViewModels.Components
                         textColor = String.IsNullOrWhiteSpace(color) ? textColor : color; 
                     }
 
-                    // CreateInstance throws if the type has no constructor that takes this list,
-                    // and LoadItems then reports the error.
                     Options.Add(new TelbelorMenuOptionComponent
                     {
                         Display = menuOption.Display,
