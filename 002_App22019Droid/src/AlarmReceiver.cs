@@ -69,8 +69,8 @@ namespace App2_2019.Droid
                 .SetContentIntent(resultPendingIntent)
                 .SetContentTitle(title) // Sets the title
                 .SetContentText(message) // Sets the text
-                .SetLargeIcon(BitmapFactory.DecodeResource(context.Resources, 2130837595))
-                .SetSmallIcon(2130837595)
+                .SetLargeIcon(BitmapFactory.DecodeResource(context.Resources, Resource.Drawable.ic_alarm))
+                .SetSmallIcon(Resource.Drawable.ic_alarm)
                 .SetDefaults((int)NotificationDefaults.Sound | (int)NotificationDefaults.Vibrate)
                 .Build();
 

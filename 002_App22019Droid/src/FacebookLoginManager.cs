@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Content;
+using Android.Util;
 using App2_2019.Models;
 using App2_2019.ViewModels.Interfaces;
 using Newtonsoft.Json;
@@ -32,14 +33,21 @@ namespace App2_2019.Droid
             {
                 accessToken = e.Account.Properties["access_token"];
 
-                var request = new OAuth2Request("GET", new Uri("https://graph.facebook.com/me?fields=name,picture,cover,birthday"), null, e.Account);
-                var response = await request.GetResponseAsync();
-                string userJson = response.GetResponseText();
+                try
+                {
+                    var request = new OAuth2Request("GET", new Uri("https://graph.facebook.com/me?fields=name,picture,cover,birthday"), null, e.Account);
+                    var response = await request.GetResponseAsync();
+                    string userJson = response.GetResponseText();
 
-                var user = JsonConvert.DeserializeObject<JObject>(userJson);
+                    var user = JsonConvert.DeserializeObject<JObject>(userJson);
 
-                // The bool returned by OnSuccess is ignored.
-                OnSuccess?.Invoke();
+                    // The bool returned by OnSuccess is ignored.
+                    OnSuccess?.Invoke();
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(AppConstants.DebugTag, "Error reading the Facebook profile: " + ex.Message);
+                }
             }
         }
 
@@ -60,11 +68,13 @@ namespace App2_2019.Droid
         }
 
         /// <summary>
-        /// Goes through the Facebook SDK LoginManager, not the Xamarin.Auth flow that Login uses.
+        /// Goes through the Facebook SDK LoginManager, not the Xamarin.Auth flow that Login uses,
+        /// and forgets the token that flow stored.
         /// </summary>
         public void LogOut()
         {
             LoginManager.Instance.LogOut();
+            accessToken = null;
         }
 
         public string GetUserToken() => accessToken;

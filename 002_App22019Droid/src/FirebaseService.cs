@@ -58,11 +58,11 @@ namespace App2_2019.Droid
             // must exist for the notification to appear.
             var notificationBuilder = new NotificationCompat.Builder(this, MainActivity.CHANNEL_ID)
                 .SetContentTitle(title)
-                .SetSmallIcon(2130837672)
+                .SetSmallIcon(Resource.Drawable.ic_notification)
                 .SetContentText(messageBody)
                 .SetAutoCancel(true)
                 .SetShowWhen(false)
-                .SetContentIntent(pendingIntent).AddAction(new NotificationCompat.Action(2130837672, "Abrir RenmeNia", pendingIntent));
+                .SetContentIntent(pendingIntent).AddAction(new NotificationCompat.Action(Resource.Drawable.ic_notification, "Abrir RenmeNia", pendingIntent));
 
 
             var bigTextStyle = new NotificationCompat.BigTextStyle();
