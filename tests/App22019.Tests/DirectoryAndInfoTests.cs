@@ -71,14 +71,14 @@ namespace App22019.Tests
             var screen = StartHome(out string home);
             string filter = Tap(screen, home, "Directorio Medico");
             string error;
-            Environment.SetEnvironmentVariable("APP_API_URL", "http://127.0.0.1:1/");
+            app.Down("/Doctors");
             try
             {
                 error = Tap(screen, filter, "VER RESULTADOS");
             }
             finally
             {
-                Environment.SetEnvironmentVariable("APP_API_URL", app.ApiUrl);
+                app.Down("");
             }
             Assert.Contains("** Error **", error);
             screen.Do("1");

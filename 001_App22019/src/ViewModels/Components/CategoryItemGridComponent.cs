@@ -176,7 +176,9 @@ namespace App2_2019.ViewModels.Components
                 {
                     //If the command exists, is valid to add to the options.
                     var commandType = componentsAssembly.GetType("App2_2019.ViewModels.Components." + menuOption.Command);
-                    if (commandType != null)
+                    // A type with no constructor that takes the option's parameter list is left out
+                    // too, as in the home menu.
+                    if (commandType != null && commandType.GetConstructor(new[] { menuOption.Parameters.GetType() }) != null)
                     {
                         var parameters = menuOption.Parameters;
                         // Adds to the server's own parameter list, so each command gets Navigation
