@@ -22,6 +22,20 @@ namespace App22019.Tests
             return screen.Do("tap " + AppFixture.Line(shown, text));
         }
 
+        // The phone has no connection while the command runs.
+        private string Offline(Screen screen, string command)
+        {
+            Environment.SetEnvironmentVariable("APP_API_URL", "http://127.0.0.1:1/");
+            try
+            {
+                return screen.Do(command);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("APP_API_URL", app.ApiUrl);
+            }
+        }
+
         // José (second sample user) opens his order from Historial de Compra.
         private string OpenJoseOrder(Screen screen, string order)
         {
@@ -119,11 +133,12 @@ namespace App22019.Tests
         }
 
         [Fact]
-        public void ReorderPutsTheLinesInTheCart()
+        public void HistoryOrderShowsALostConnectionThenReorders()
         {
             var screen = app.StartSignedIn();
             string history = Tap(screen, Tap(screen, screen.Show(), "user_x64"), "Historial de Compra");
-            string detail = Tap(screen, history, "Orden No. 5001");
+            Assert.Contains("Error de conexión", Offline(screen, "tap " + AppFixture.Line(history, "Orden No. 5001")));
+            string detail = screen.Do("1");
             Assert.Contains("Listo", Tap(screen, detail, "Ordenar Nuevamente"));
             string cart = screen.Do("Ir al Carrito");
             Assert.Contains("== CartPage ==", cart);

@@ -159,11 +159,11 @@ namespace App2_2019.ViewModels
 
         private async void OpenOrderDetail()
         {
+            // Guards against a second tap starting another navigation while one is in
+            // progress.
+            if (IsLoading) { return; }
             try
             {
-                // Guards against a second tap starting another navigation while one is in
-                // progress.
-                if (IsLoading) { return; }
                 IsLoading = true;
 
                 if (SelectedItem != null)
@@ -183,13 +183,13 @@ namespace App2_2019.ViewModels
                         }
                     }
 
-                    // int.Parse throws if OrderId is not numeric; the exception is rethrown, and
+                    // int.Parse throws if OrderId is not numeric; the catch below handles it, and
                     // IsLoading is still reset by finally.
                     var orderTrackable = await ShoppingFactory.GetOrderById(int.Parse(SelectedItem.OrderId));
 
                     if (orderTrackable != null && orderTrackable.CanTrackOrder == true)
                     {
-                        if (SelectedItem.IsDelivery == true)
+                        if (orderTrackable.IsDelivery == true)
                         {
                             if (!App.Navigation.NavigationStack.Any(x => x.GetType() == typeof(DeliveryTimelinePage)))
                             {
@@ -219,14 +219,13 @@ namespace App2_2019.ViewModels
             }
             catch (Exception ex)
             {
-                throw ex;
+                await App.HandleConnectionException(ex);
             }
             finally
             {
                 IsLoading = false;
             }
 
-            // Skipped when an exception escapes, so the selection is then left set.
             SelectedItem = null;
         }
 
