@@ -187,6 +187,8 @@ namespace App22019.Tests
 
             screen.Do("tap " + AppFixture.Line(survey, "ThumbUp"));
             screen.Do("type " + AppFixture.Line(survey, "Comentario") + " Todo bien");
+            Assert.Contains("Error de conexión", Offline(screen, "tap " + AppFixture.Line(survey, "Enviar")));
+            screen.Do("1");
             Assert.Contains("SurveyConfirmationPage (modal)", Tap(screen, survey, "Enviar"));
             var confirmation = (SurveyConfirmationViewModel)Application.Current.MainPage.Navigation.ModalStack.Last().BindingContext;
             Assert.Contains("Respondió 1 de 2 preguntas (1 positivas)", confirmation.Html);

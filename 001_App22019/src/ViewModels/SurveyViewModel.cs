@@ -53,7 +53,6 @@ namespace App2_2019.ViewModels
                         BindingContext = confirmationModel
                     });
 
-                    // Not reset on failure, so after an error further Send taps return early.
                     IsLoading = false;
                 }
                 else
@@ -64,6 +63,7 @@ namespace App2_2019.ViewModels
             }
             catch(Exception ex)
             {
+                IsLoading = false;
                 await App.HandleConnectionException(ex);
             }
             
