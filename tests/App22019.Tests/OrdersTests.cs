@@ -163,6 +163,7 @@ namespace App22019.Tests
             screen.Do("type " + AppFixture.Line(vehicle, "Color:") + " Azul");
             form = Tap(screen, vehicle, "Aceptar");
             Assert.Contains("Seleccionar vehículo...: Honda Civic 2020 Azul", form);
+            form = screen.Do("pick " + AppFixture.Line(form, "[Lista]") + " Kia Picanto 2021 Rojo");
 
             screen.Do("type " + AppFixture.Line(form, "Notas de recogida...") + " Frente a la puerta");
             string done = Tap(screen, form, "Aceptar");
@@ -172,6 +173,11 @@ namespace App22019.Tests
 
             string tracking = Tap(screen, done, "Cerrar");
             Assert.Contains("ParkingPickupDetailPage (modal)", Tap(screen, tracking, "Estoy en el parqueo"));
+            screen.Do("quit");
+
+            // The order keeps the vehicle chosen last.
+            screen = app.StartSignedIn("jose.diaz@example.com");
+            Assert.Contains("Kia Picanto 2021 Rojo", Tap(screen, OpenJoseOrder(screen, "4001"), "Estoy en el parqueo"));
             screen.Do("quit");
         }
 

@@ -26,11 +26,11 @@ namespace App2_2019.ViewModels
             get { return pickupVehicle; }
             set {
                 pickupVehicle = value;
-                // Typed or chosen names are matched to a known vehicle case-insensitively, but
-                // only while no vehicle object is set yet.
-                if(!string.IsNullOrEmpty(value) && ParkingPickupVehicle == null)
+                // Typed or chosen names are matched to a known vehicle case-insensitively; a name
+                // with no match (the placeholder) keeps the vehicle object already set.
+                if(!string.IsNullOrEmpty(value))
                 {
-                    ParkingPickupVehicle = CustomerVehiclesList.FirstOrDefault(x => x.DisplayName.Equals(value, StringComparison.OrdinalIgnoreCase));
+                    ParkingPickupVehicle = CustomerVehiclesList.FirstOrDefault(x => x.DisplayName.Equals(value, StringComparison.OrdinalIgnoreCase)) ?? ParkingPickupVehicle;
                 }
                 OnPropertyChanged("PickupVehicle");
             }
@@ -87,6 +87,7 @@ namespace App2_2019.ViewModels
             if(CustomerVehicles != null && !CustomerVehicles.Any(x => x.Equals(ParkingPickupVehicle.DisplayName, StringComparison.OrdinalIgnoreCase)))
             {
                 CustomerVehicles.Add(ParkingPickupVehicle.DisplayName);
+                CustomerVehiclesList.Add(ParkingPickupVehicle);
             }
             PickupVehicle = ParkingPickupVehicle.DisplayName;
         }
@@ -198,7 +199,7 @@ namespace App2_2019.ViewModels
                 var viewModel = new PickupVehicleFormViewModel(ParkingPickupVehicle);
                 viewModel.OnPropertySaved += SetPickupVehicle;
 
-                if (!App.Navigation.NavigationStack.Any(x => x.GetType() == typeof(PickupVehicleFormPage)))
+                if (!App.Navigation.ModalStack.Any(x => x.GetType() == typeof(PickupVehicleFormPage)))
                 {
                     await App.Navigation.PushModalAsync(new PickupVehicleFormPage()
                     {

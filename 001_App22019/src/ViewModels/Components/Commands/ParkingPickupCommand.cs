@@ -69,7 +69,7 @@ namespace App2_2019.ViewModels.Components.Commands {
 						});
 					}
 				} else {
-					var isPageInStack = App.Navigation.NavigationStack.Any(x => x.GetType() == typeof(ParkingPickupDetailPage));
+					var isPageInStack = App.Navigation.ModalStack.Any(x => x.GetType() == typeof(ParkingPickupDetailPage));
 
 					if (!isPageInStack) {
 						await App.Navigation.PushModalAsync(new ParkingPickupDetailPage() {
