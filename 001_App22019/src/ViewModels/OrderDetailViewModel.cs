@@ -123,50 +123,55 @@ namespace App2_2019.ViewModels
                 }
 
                 IsAdded = true;
-                foreach (var item in OrderItems)
+                try
                 {
-                    // Current product data is fetched, so prices and tax come from today's
-                    // catalogue, not the original order.
-                    var itemInfo = await ProductFactory.GetItemById(item.Id);
+                    foreach (var item in OrderItems)
+                    {
+                        // Current product data is fetched, so prices and tax come from today's
+                        // catalogue, not the original order.
+                        var itemInfo = await ProductFactory.GetItemById(item.Id);
 
-                    var cartItem = new CartItem();
-                    cartItem.ItemId = itemInfo.ProductId;
-                    cartItem.Description = itemInfo.Nombre;
-                    cartItem.MsrpPrice = itemInfo.RetailPrice.GetValueOrDefault();
-                    cartItem.Name = itemInfo.Nombre;
-                    cartItem.Quantity = item.Units;
-                    cartItem.SalePrice = itemInfo.Price.GetValueOrDefault();
-                    cartItem.Tax = (decimal)itemInfo.TaxRate;
-                    cartItem.ImageUrl = GetImageLink(itemInfo.ThumbnailImage);
-                    // OrderId must parse as an integer, else FormatException escapes this async
-                    // void handler.
-                    var orderInfo = new OriginatingOrderInfo { OrderId = Int32.Parse(OrderId), Quantity = item.Units };
-                    AppCart.AddItemToCart(cartItem, false, orderInfo);
+                        var cartItem = new CartItem();
+                        cartItem.ItemId = itemInfo.ProductId;
+                        cartItem.Description = itemInfo.Nombre;
+                        cartItem.MsrpPrice = itemInfo.RetailPrice.GetValueOrDefault();
+                        cartItem.Name = itemInfo.Nombre;
+                        cartItem.Quantity = item.Units;
+                        cartItem.SalePrice = itemInfo.Price.GetValueOrDefault();
+                        cartItem.Tax = (decimal)itemInfo.TaxRate;
+                        cartItem.ImageUrl = GetImageLink(itemInfo.ThumbnailImage);
+                        // OrderId must parse as an integer, else the catch gets a FormatException.
+                        var orderInfo = new OriginatingOrderInfo { OrderId = Int32.Parse(OrderId), Quantity = item.Units };
+                        AppCart.AddItemToCart(cartItem, false, orderInfo);
+                    }
+
+                    bool goToCart = await App.DisplayAlert("Listo", "Los artículos han sido añadidos al Carrito correctamente.", "Ir al Carrito", "Permanecer Aquí");
+                    if (goToCart)
+                    {
+                        // After pushing the cart, up to three pages under it are removed, but the root
+                        // and the cart always remain; e.g. stack [root, orders, detail, cart] becomes
+                        // [root, cart].
+                        await App.Navigation.PushAsync(new CartPage(), true);
+                        if (App.Navigation.NavigationStack.Count > 2)
+                        {
+                            App.Navigation.RemovePage(App.Navigation.NavigationStack[App.Navigation.NavigationStack.Count - 2]);
+                        }
+
+                        if (App.Navigation.NavigationStack.Count > 2)
+                        {
+                            App.Navigation.RemovePage(App.Navigation.NavigationStack[App.Navigation.NavigationStack.Count - 2]);
+                        }
+
+                        if (App.Navigation.NavigationStack.Count > 2)
+                        {
+                            App.Navigation.RemovePage(App.Navigation.NavigationStack[App.Navigation.NavigationStack.Count - 2]);
+                        }
+                    }
                 }
-
-                bool goToCart = await App.DisplayAlert("Listo", "Los artículos han sido añadidos al Carrito correctamente.", "Ir al Carrito", "Permanecer Aquí");
-                if (goToCart)
+                catch (Exception ex)
                 {
-                    // After pushing the cart, up to three pages under it are removed, but the root
-                    // and the cart always remain; e.g. stack [root, orders, detail, cart] becomes
-                    // [root, cart].
-                    await App.Navigation.PushAsync(new CartPage(), true);
-                    if (App.Navigation.NavigationStack.Count > 2)
-                    {
-                        App.Navigation.RemovePage(App.Navigation.NavigationStack[App.Navigation.NavigationStack.Count - 2]);
-                    }
-
-                    if (App.Navigation.NavigationStack.Count > 2)
-                    {
-                        App.Navigation.RemovePage(App.Navigation.NavigationStack[App.Navigation.NavigationStack.Count - 2]);
-                    }
-
-                    if (App.Navigation.NavigationStack.Count > 2)
-                    {
-                        App.Navigation.RemovePage(App.Navigation.NavigationStack[App.Navigation.NavigationStack.Count - 2]);
-                    }
+                    await App.HandleConnectionException(ex);
                 }
-                // Not reset when an exception occurs, so reorder stays blocked after a failure.
                 IsAdded = false;
             }
         }
