@@ -123,11 +123,12 @@ namespace App2_2019.ViewModels
                     // A null order or a missing timeline keeps the current data shown.
                     Order = order;
                     
-                    // Updates the existing steps in place, which assumes GetTimelineSteps already
-                    // ran with at least as many steps. A larger StatusCount would index past the
-                    // end.
+                    // Updates the existing steps in place and adds the steps not built yet.
                     for (int step = 1; step <= Order.TimeLineInfo.StatusCount; step++)
-                        TimelineSteps[step - 1].Status = step <= Order.TimeLineInfo.StatusPosition;
+                        if (step <= TimelineSteps.Count)
+                            TimelineSteps[step - 1].Status = step <= Order.TimeLineInfo.StatusPosition;
+                        else
+                            TimelineSteps.Add(new TimelineStepItem { Position = step, Status = step <= Order.TimeLineInfo.StatusPosition });
 
                     OrderOnGoing = Order.TimeLineInfo.IsOnTheWay;
                 }

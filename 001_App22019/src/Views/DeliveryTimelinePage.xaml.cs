@@ -35,6 +35,8 @@ namespace App2_2019.Views
             try
             {
                 base.OnAppearing();
+                // The refresh stopped when the page went out of view starts again.
+                OrderUpdateTimer?.Start();
                 var viewModel = (DeliveryTimelinePageViewModel)BindingContext;
                 // Sizes the items list at 80 units per item so it can show fully inside the outer
                 // ScrollView; for example, 3 items request 240. An empty Detail gives a height of
@@ -47,11 +49,19 @@ namespace App2_2019.Views
             }
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            OrderUpdateTimer?.Stop();
+        }
+
         public void SetTimer(int timerTick)
         {
             // The interval is given in seconds, so a refresh time of 30 becomes 30000 ms.
             OrderUpdateTimer = new System.Timers.Timer(timerTick * 1000);
-            OrderUpdateTimer.Elapsed += OnTimedEvent;
+            // Elapsed is raised on a thread-pool thread; the refresh changes what the page binds to,
+            // so it runs on the main thread.
+            OrderUpdateTimer.Elapsed += (s, e) => Device.BeginInvokeOnMainThread(() => OnTimedEvent(s, e));
             OrderUpdateTimer.AutoReset = true;
             OrderUpdateTimer.Enabled = true;
         }
@@ -83,7 +93,7 @@ namespace App2_2019.Views
                 {
                     Type = PinType.Place,
                     Label = viewModel.Order.TimeLineInfo.Status,
-                    Address = $"{viewModel.Order.TimeLineInfo.StatusDate.GetValueOrDefault():HH:mm tt}",
+                    Address = $"{viewModel.Order.TimeLineInfo.StatusDate.GetValueOrDefault():hh:mm tt}",
                     Position = position
                 };
 
