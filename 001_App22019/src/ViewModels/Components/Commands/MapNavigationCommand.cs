@@ -25,9 +25,9 @@ namespace App2_2019.ViewModels.Components.Commands
             return Caller.Latitude != 0 && Caller.Longitude != 0;
         }
 
-        public void Execute(object parameter)
+        public async void Execute(object parameter)
         {
-            NavigateToLocation(Caller.Latitude, Caller.Longitude, Caller.DisplayName).Wait();
+            await NavigateToLocation(Caller.Latitude, Caller.Longitude, Caller.DisplayName);
         }
 
         public void ChangeCanExecute()
