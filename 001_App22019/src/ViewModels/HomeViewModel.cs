@@ -136,9 +136,8 @@ namespace App2_2019.ViewModels
                 // which lands in the catch.
                 if (OrdersCount == 1 && order.OrderId != null)
                 {
-                    // A blank Page is the fallback; when the matching timeline page is already on
-                    // the stack, this empty page is what gets pushed.
-                    var page = new Page();
+                    // No page is pushed when the matching timeline page is already on the stack.
+                    Page page = null;
                     OrderDetail detalleOrden = await ShoppingFactory.GetOrderById(int.Parse(order.OrderId));
 
                     if (detalleOrden != null)
@@ -160,7 +159,10 @@ namespace App2_2019.ViewModels
                                     page = new PickupTimelinePage(detalleOrden);
                                 }
                             }
-                            await App.Navigation.PushAsync(page);
+                            if (page != null)
+                            {
+                                await App.Navigation.PushAsync(page);
+                            }
                         }
                         else
                         {
@@ -173,9 +175,7 @@ namespace App2_2019.ViewModels
                 }
                 else if (OrdersCount > 1)
                 {
-                    // This tests whether any page is not PurchaseHistoryPage, so it is true
-                    // whenever the stack holds any other page, including this home page.
-                    if (App.Navigation.NavigationStack.Any(x => x.GetType() != typeof(PurchaseHistoryPage)))
+                    if (App.Navigation.NavigationStack.Any(x => x.GetType() == typeof(PurchaseHistoryPage)) == false)
                     {
                         await App.Navigation.PushAsync(new PurchaseHistoryPage());
                     }
