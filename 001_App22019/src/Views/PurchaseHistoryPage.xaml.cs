@@ -34,7 +34,7 @@ namespace App2_2019.Views
 
         void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            ((ListView)sender).SelectedItem = false;
+            ((ListView)sender).SelectedItem = null;
         }
 
         CancellationTokenSource TokenSource;
