@@ -22,6 +22,20 @@ namespace App22019.Tests
             return screen.Do("tap " + AppFixture.Line(shown, text));
         }
 
+        // The phone has no connection while the command runs.
+        private string Offline(Screen screen, string command)
+        {
+            Environment.SetEnvironmentVariable("APP_API_URL", "http://127.0.0.1:1/");
+            try
+            {
+                return screen.Do(command);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("APP_API_URL", app.ApiUrl);
+            }
+        }
+
         // José (second sample user) opens his order from Historial de Compra.
         private string OpenJoseOrder(Screen screen, string order)
         {
@@ -119,11 +133,12 @@ namespace App22019.Tests
         }
 
         [Fact]
-        public void ReorderPutsTheLinesInTheCart()
+        public void HistoryOrderShowsALostConnectionThenReorders()
         {
             var screen = app.StartSignedIn();
             string history = Tap(screen, Tap(screen, screen.Show(), "user_x64"), "Historial de Compra");
-            string detail = Tap(screen, history, "Orden No. 5001");
+            Assert.Contains("Error de conexión", Offline(screen, "tap " + AppFixture.Line(history, "Orden No. 5001")));
+            string detail = screen.Do("1");
             Assert.Contains("Listo", Tap(screen, detail, "Ordenar Nuevamente"));
             string cart = screen.Do("Ir al Carrito");
             Assert.Contains("== CartPage ==", cart);
@@ -148,6 +163,7 @@ namespace App22019.Tests
             screen.Do("type " + AppFixture.Line(vehicle, "Color:") + " Azul");
             form = Tap(screen, vehicle, "Aceptar");
             Assert.Contains("Seleccionar vehículo...: Honda Civic 2020 Azul", form);
+            form = screen.Do("pick " + AppFixture.Line(form, "[Lista]") + " Kia Picanto 2021 Rojo");
 
             screen.Do("type " + AppFixture.Line(form, "Notas de recogida...") + " Frente a la puerta");
             string done = Tap(screen, form, "Aceptar");
@@ -157,6 +173,11 @@ namespace App22019.Tests
 
             string tracking = Tap(screen, done, "Cerrar");
             Assert.Contains("ParkingPickupDetailPage (modal)", Tap(screen, tracking, "Estoy en el parqueo"));
+            screen.Do("quit");
+
+            // The order keeps the vehicle chosen last.
+            screen = app.StartSignedIn("jose.diaz@example.com");
+            Assert.Contains("Kia Picanto 2021 Rojo", Tap(screen, OpenJoseOrder(screen, "4001"), "Estoy en el parqueo"));
             screen.Do("quit");
         }
 
@@ -172,6 +193,8 @@ namespace App22019.Tests
 
             screen.Do("tap " + AppFixture.Line(survey, "ThumbUp"));
             screen.Do("type " + AppFixture.Line(survey, "Comentario") + " Todo bien");
+            Assert.Contains("Error de conexión", Offline(screen, "tap " + AppFixture.Line(survey, "Enviar")));
+            screen.Do("1");
             Assert.Contains("SurveyConfirmationPage (modal)", Tap(screen, survey, "Enviar"));
             var confirmation = (SurveyConfirmationViewModel)Application.Current.MainPage.Navigation.ModalStack.Last().BindingContext;
             Assert.Contains("Respondió 1 de 2 preguntas (1 positivas)", confirmation.Html);
