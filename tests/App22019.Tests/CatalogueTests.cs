@@ -142,6 +142,48 @@ namespace App22019.Tests
             screen.Do("quit");
         }
 
+        [Fact]
+        public void OrderOptionsLostOnTheWayShowTheConnectionAlertAndOnlyCancelar()
+        {
+            var screen = app.Start();
+            string home = screen.Do("1");
+            app.Down("/api/GetProductFilterOrderOptions");
+            string lost;
+            try
+            {
+                lost = Tap(screen, home, "[Toque] Comprar");
+            }
+            finally
+            {
+                app.Down("");
+            }
+            Assert.Contains("Error de conexión", lost);
+            string filters = Tap(screen, screen.Do("OK"), "Buscar producto", 2);
+            Assert.EndsWith("1) Cancelar", Tap(screen, filters, "Ordenar por").Trim());
+            screen.Do("quit");
+        }
+
+        [Fact]
+        public void AProductThatFailsToLoadOpensNoPageAndOpensOnTheNextTap()
+        {
+            var (screen, store) = OpenStore();
+            app.Down("/api/product");
+            string lost;
+            try
+            {
+                lost = Tap(screen, store, "Ibuprofeno");
+            }
+            finally
+            {
+                app.Down("");
+            }
+            Assert.Contains("Error de conexión", lost);
+            store = screen.Do("OK");
+            Assert.Contains("== StorePage ==", store);
+            Assert.Contains("== ProductDetailPage ==", Tap(screen, store, "Ibuprofeno"));
+            screen.Do("quit");
+        }
+
         /// <summary>Opens the brands of the filter page: five a page, seven in all.</summary>
         private (Screen Screen, string Brands) OpenBrands()
         {
@@ -225,6 +267,20 @@ namespace App22019.Tests
             Assert.Equal(2, Rows(list));
             Assert.Contains("Protector solar FPS 50", list);
             Assert.Contains("Perfume floral 100 ml", list);
+
+            app.Down("/api/ProductsByList");
+            string lost;
+            try
+            {
+                lost = Tap(screen, list, "[Actualizar]");
+            }
+            finally
+            {
+                app.Down("");
+            }
+            Assert.Contains("** Error **", lost);
+            list = screen.Do("OK");
+            Assert.Equal(1, Rows(screen.Do("type " + AppFixture.Line(list, "Buscar producto") + " perfume")));
             screen.Do("quit");
         }
 

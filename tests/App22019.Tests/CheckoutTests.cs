@@ -266,10 +266,12 @@ namespace App22019.Tests
         }
 
         [Fact]
-        public void InsuranceListLoadsOnRefreshAfterALostConnection()
+        public void InsuranceCoverageAndListShowALostConnectionAndTheListLoadsOnRefresh()
         {
             var screen = app.StartSignedIn();
-            string checkout = Checkout(screen);
+            app.Down("/orders/cart/calculateInsuranceCoverage");
+            Assert.Contains("No se pudo conectar con el servidor.", Tap(screen, AddToCart(screen, "Ibuprofeno"), "Continuar"));
+            string checkout = Tap(screen, screen.Do("OK"), "Omitir");
             app.Down("/account/ars");
             Assert.Contains("No se pudo conectar con el servidor.", Tap(screen, checkout, "Seguro Médico"));
             app.Down("");
