@@ -92,7 +92,7 @@ namespace App2_2019.Services
 
             if (!string.IsNullOrEmpty(searchText))
             {
-                url = url + "&SearchText=" + searchText;
+                url = url + "&SearchText=" + Uri.EscapeDataString(searchText);
             }
 
             var response = await Client.GetAsync(url);

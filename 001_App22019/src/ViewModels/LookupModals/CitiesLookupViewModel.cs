@@ -12,7 +12,7 @@ namespace App2_2019.ViewModels.LookupModals
     /// Picker for the cities of one state. The first load starts in the constructor and is not
     /// awaited, so the list fills after construction returns.
     /// </summary>
-    public class CitiesLookupViewModel
+    public class CitiesLookupViewModel : System.ComponentModel.INotifyPropertyChanged
     {
         public CitiesLookupViewModel( string stateId )
         {

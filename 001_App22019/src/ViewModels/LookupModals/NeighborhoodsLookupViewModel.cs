@@ -12,7 +12,7 @@ namespace App2_2019.ViewModels.LookupModals
     /// Picker for the neighbourhoods of one city within one state. Both ids are fixed at
     /// construction and scope every query.
     /// </summary>
-    public class NeighborhoodsLookupViewModel
+    public class NeighborhoodsLookupViewModel : System.ComponentModel.INotifyPropertyChanged
     {
         public NeighborhoodsLookupViewModel( string stateId, string cityId )
         {
