@@ -97,11 +97,19 @@ namespace App22019.Tests
             }
         }
 
-        /// <summary>The web API replacement drops every request under the path, as a lost connection does; an empty path ends it.</summary>
-        public void Down(string path)
+        /// <summary>Runs the command while the web API replacement drops every request under the path, as a lost connection does.</summary>
+        public string Offline(Screen screen, string path, string command)
         {
             using var client = new HttpClient();
             client.PostAsync(ApiUrl + "test/down?path=" + path, null).Wait();
+            try
+            {
+                return screen.Do(command);
+            }
+            finally
+            {
+                client.PostAsync(ApiUrl + "test/down?path=", null).Wait();
+            }
         }
 
         /// <summary>Waits for the next line the web API replacement prints that holds the text (e.g. a code it sends).</summary>

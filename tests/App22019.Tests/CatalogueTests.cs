@@ -147,16 +147,7 @@ namespace App22019.Tests
         {
             var screen = app.Start();
             string home = screen.Do("1");
-            app.Down("/api/GetProductFilterOrderOptions");
-            string lost;
-            try
-            {
-                lost = Tap(screen, home, "[Toque] Comprar");
-            }
-            finally
-            {
-                app.Down("");
-            }
+            string lost = app.Offline(screen, "/api/GetProductFilterOrderOptions", "tap " + AppFixture.Line(home, "[Toque] Comprar"));
             Assert.Contains("Error de conexión", lost);
             string filters = Tap(screen, screen.Do("OK"), "Buscar producto", 2);
             Assert.EndsWith("1) Cancelar", Tap(screen, filters, "Ordenar por").Trim());
@@ -167,16 +158,7 @@ namespace App22019.Tests
         public void AProductThatFailsToLoadOpensNoPageAndOpensOnTheNextTap()
         {
             var (screen, store) = OpenStore();
-            app.Down("/api/product");
-            string lost;
-            try
-            {
-                lost = Tap(screen, store, "Ibuprofeno");
-            }
-            finally
-            {
-                app.Down("");
-            }
+            string lost = app.Offline(screen, "/api/product", "tap " + AppFixture.Line(store, "Ibuprofeno"));
             Assert.Contains("Error de conexión", lost);
             store = screen.Do("OK");
             Assert.Contains("== StorePage ==", store);
@@ -213,16 +195,7 @@ namespace App22019.Tests
         public void BrandsLoadAgainAfterALostConnection()
         {
             var (screen, brands) = OpenBrands();
-            app.Down("/brands");
-            string lost;
-            try
-            {
-                lost = screen.Do("type " + AppFixture.Line(brands, "Buscar marcas") + " vit");
-            }
-            finally
-            {
-                app.Down("");
-            }
+            string lost = app.Offline(screen, "/brands", "type " + AppFixture.Line(brands, "Buscar marcas") + " vit");
             Assert.Contains("Error de conexión", lost);
 
             brands = screen.Do("OK");
@@ -268,16 +241,7 @@ namespace App22019.Tests
             Assert.Contains("Protector solar FPS 50", list);
             Assert.Contains("Perfume floral 100 ml", list);
 
-            app.Down("/api/ProductsByList");
-            string lost;
-            try
-            {
-                lost = Tap(screen, list, "[Actualizar]");
-            }
-            finally
-            {
-                app.Down("");
-            }
+            string lost = app.Offline(screen, "/api/ProductsByList", "tap " + AppFixture.Line(list, "[Actualizar]"));
             Assert.Contains("** Error **", lost);
             list = screen.Do("OK");
             Assert.Equal(1, Rows(screen.Do("type " + AppFixture.Line(list, "Buscar producto") + " perfume")));

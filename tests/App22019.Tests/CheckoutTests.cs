@@ -23,7 +23,6 @@ namespace App22019.Tests
         {
             Environment.SetEnvironmentVariable("TZ", zone);
             TimeZoneInfo.ClearCachedData();
-            app.Down("");
         }
 
         private static string Tap(Screen screen, string shown, string text)
@@ -166,9 +165,7 @@ namespace App22019.Tests
         {
             var screen = app.StartSignedIn();
             string addresses = Tap(screen, Checkout(screen), "· Delivery");
-            app.Down("/api/orders/validate");
-            Assert.Contains("** Error **", Tap(screen, addresses, "Casa"));
-            app.Down("");
+            Assert.Contains("** Error **", app.Offline(screen, "/api/orders/validate", "tap " + AppFixture.Line(addresses, "Casa")));
             Assert.Contains("La dirección seleccionada tiene datos incompletos.", Tap(screen, screen.Do("OK"), "Oficina"));
             screen.Do("quit");
         }
@@ -269,12 +266,10 @@ namespace App22019.Tests
         public void InsuranceCoverageAndListShowALostConnectionAndTheListLoadsOnRefresh()
         {
             var screen = app.StartSignedIn();
-            app.Down("/orders/cart/calculateInsuranceCoverage");
-            Assert.Contains("No se pudo conectar con el servidor.", Tap(screen, AddToCart(screen, "Ibuprofeno"), "Continuar"));
+            string cart = AddToCart(screen, "Ibuprofeno");
+            Assert.Contains("No se pudo conectar con el servidor.", app.Offline(screen, "/orders/cart/calculateInsuranceCoverage", "tap " + AppFixture.Line(cart, "Continuar")));
             string checkout = Tap(screen, screen.Do("OK"), "Omitir");
-            app.Down("/account/ars");
-            Assert.Contains("No se pudo conectar con el servidor.", Tap(screen, checkout, "Seguro Médico"));
-            app.Down("");
+            Assert.Contains("No se pudo conectar con el servidor.", app.Offline(screen, "/account/ars", "tap " + AppFixture.Line(checkout, "Seguro Médico")));
             Assert.Contains("Seguros Salud Plus", Tap(screen, screen.Do("OK"), "[Actualizar]"));
             screen.Do("quit");
         }

@@ -70,16 +70,7 @@ namespace App22019.Tests
         {
             var screen = StartHome(out string home);
             string filter = Tap(screen, home, "Directorio Medico");
-            string error;
-            app.Down("/Doctors");
-            try
-            {
-                error = Tap(screen, filter, "VER RESULTADOS");
-            }
-            finally
-            {
-                app.Down("");
-            }
+            string error = app.Offline(screen, "/Doctors", "tap " + AppFixture.Line(filter, "VER RESULTADOS"));
             Assert.Contains("** Error **", error);
             screen.Do("1");
             Assert.Contains("[Fila] Dra. Laura Méndez", Tap(screen, filter, "VER RESULTADOS"));

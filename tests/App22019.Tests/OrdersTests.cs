@@ -22,20 +22,6 @@ namespace App22019.Tests
             return screen.Do("tap " + AppFixture.Line(shown, text));
         }
 
-        // The web API's path is out of reach while the command runs.
-        private string Offline(Screen screen, string path, string command)
-        {
-            app.Down(path);
-            try
-            {
-                return screen.Do(command);
-            }
-            finally
-            {
-                app.Down("");
-            }
-        }
-
         // José (second sample user) opens his order from Historial de Compra.
         private string OpenJoseOrder(Screen screen, string order)
         {
@@ -137,9 +123,9 @@ namespace App22019.Tests
         {
             var screen = app.StartSignedIn();
             string history = Tap(screen, Tap(screen, screen.Show(), "user_x64"), "Historial de Compra");
-            Assert.Contains("Error de conexión", Offline(screen, "/api/orders", "tap " + AppFixture.Line(history, "Orden No. 5001")));
+            Assert.Contains("Error de conexión", app.Offline(screen, "/api/orders", "tap " + AppFixture.Line(history, "Orden No. 5001")));
             string detail = screen.Do("1");
-            Assert.Contains("Error de conexión", Offline(screen, "/api/product", "tap " + AppFixture.Line(detail, "Ordenar Nuevamente")));
+            Assert.Contains("Error de conexión", app.Offline(screen, "/api/product", "tap " + AppFixture.Line(detail, "Ordenar Nuevamente")));
             screen.Do("1");
             Assert.Contains("Listo", Tap(screen, detail, "Ordenar Nuevamente"));
             string cart = screen.Do("Ir al Carrito");
@@ -195,7 +181,7 @@ namespace App22019.Tests
 
             screen.Do("tap " + AppFixture.Line(survey, "ThumbUp"));
             screen.Do("type " + AppFixture.Line(survey, "Comentario") + " Todo bien");
-            Assert.Contains("Error de conexión", Offline(screen, "/api/survey", "tap " + AppFixture.Line(survey, "Enviar")));
+            Assert.Contains("Error de conexión", app.Offline(screen, "/api/survey", "tap " + AppFixture.Line(survey, "Enviar")));
             screen.Do("1");
             Assert.Contains("SurveyConfirmationPage (modal)", Tap(screen, survey, "Enviar"));
             var confirmation = (SurveyConfirmationViewModel)Application.Current.MainPage.Navigation.ModalStack.Last().BindingContext;
